@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Block type with no behaviour beyond Block.
+/// </summary>
+public class TeddyBear : Block {
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Block type with no behaviour beyond Block.
+/// </summary>
+public class TimeBomb : Block
+{
+	
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Block type with no behaviour beyond Block.
+/// </summary>
+public class Tube : Block
+{
+
+}
