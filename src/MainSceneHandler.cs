@@ -3,6 +3,7 @@ using System;
 using PriveLio;
 using PriveLio.Diagnostics;
 using JsonFx.Json;
+using Data;
 
 /// <summary>
 /// Title scene handler: scales the background, plays intro music, starts play and drives the

@@ -1,0 +1,12 @@
+namespace Data
+{
+	public class GameData
+	{
+		public GameDataRecord record = new GameDataRecord("GameData");
+
+		public void SaveContext()
+		{
+			record.SaveContext();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+// Common to scene and popup handlers.
+public interface IHandlerBase
+{
+	void DoDataExchange();
+}

@@ -1,0 +1,9 @@
+namespace Data
+{
+	public enum LEVEL_TYPE
+	{
+		NORMAL,
+		TIME_LIMIT,
+		HIDDEN
+	}
+}

@@ -1,0 +1,6 @@
+public enum VIDEO_REWARD_TYPE
+{
+	PLAY,
+	CONTINUE,
+	DAILY_SPIN
+}

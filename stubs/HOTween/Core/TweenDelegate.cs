@@ -1,0 +1,8 @@
+// Stand-in for HOTween's TweenDelegate.
+namespace Holoville.HOTween.Core
+{
+	public class TweenDelegate
+	{
+		public delegate void TweenCallback();
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for HOTween's LoopType.
+namespace Holoville.HOTween
+{
+	public enum LoopType
+	{
+		Restart,
+		Yoyo
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's AudioListener.
+namespace UnityEngine
+{
+	public class AudioListener : Behaviour
+	{
+	}
+}

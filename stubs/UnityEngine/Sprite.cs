@@ -1,0 +1,7 @@
+// Stand-in for Unity's Sprite: a blank asset.
+namespace UnityEngine
+{
+	public class Sprite : Object
+	{
+	}
+}

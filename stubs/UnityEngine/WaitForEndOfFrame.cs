@@ -1,0 +1,7 @@
+// Stand-in for Unity's WaitForEndOfFrame.
+namespace UnityEngine
+{
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for 2D Toolkit's tk2dUIMask: holds the masked area's size.
+using UnityEngine;
+
+public class tk2dUIMask : MonoBehaviour
+{
+	public Vector2 size = new Vector2(1f, 1f);
+
+	public void Build()
+	{
+	}
+}
