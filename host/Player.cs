@@ -11,7 +11,7 @@ using PriveLio;
 /// </summary>
 public class Player
 {
-	const float SettleSeconds = 5f;
+	const float SettleSeconds = 8f;
 
 	public bool Quit { get { return quit || EngineHost.QuitRequested; } }
 	bool quit;
@@ -24,6 +24,11 @@ public class Player
 		switch(name) {
 		case "Main": Scene.ChangeUnityScene("Main", "MainScene", null, "Loading"); break;
 		case "Menu": Scene.ChangeUnityScene("Menu", "MenuScene", null, "Loading"); break;
+		case "Play":
+			Data.Level level = Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(words.Length > 1 ? int.Parse(words[1]) - 1 : 0);
+			if(level == null) return "no level " + words[1];
+			Scene.ChangeUnityScene("Play", "PlayScene", level, "Loading");
+			break;
 		default:
 			if(!EngineHost.HasScene(name)) return "no scene " + name;
 			UnityEngine.SceneManagement.SceneManager.LoadScene(name);
@@ -42,6 +47,8 @@ public class Player
 		try {
 			switch(w[0]) {
 			case "click": answer = Click(w[1], w.Length > 2 ? w[2] : null); break;
+			case "swipe": answer = Swipe(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), int.Parse(w[4])); break;
+			case "tap": answer = Tap(int.Parse(w[1]), int.Parse(w[2])); break;
 			case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.Step(); answer = "back"; break;
 			case "wait": EngineHost.Advance(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); answer = "waited " + w[1]; break;
 			case "show": return Show();
@@ -68,7 +75,58 @@ public class Player
 
 	bool Busy()
 	{
-		return DG.Tweening.DOTween.TotalPlayingTweens() > 0 || Holoville.HOTween.HOTween.RunningCount > 0;
+		if(DG.Tweening.DOTween.RunningCount > 0 || Holoville.HOTween.HOTween.RunningCount > 0) return true;
+		GameManager gm = JMFUtils.GM;
+		if(gm == null || !gm.gameObject.activeInHierarchy) return false;
+		JMF_GAMESTATE state = gm.State;
+		return state == JMF_GAMESTATE.PLAY ? !gm.CanMove || !gm.IsStable : state == JMF_GAMESTATE.BONUS || state == JMF_GAMESTATE.SHUFFLE || state == JMF_GAMESTATE.FINAL;
+	}
+
+	/// <summary>The board cell (x,y), or null where no board is up.</summary>
+	static Board Cell(int x, int y)
+	{
+		GameManager gm = JMFUtils.GM;
+		if(gm == null || x < 0 || y < 0 || x >= GameManager.WIDTH || y >= GameManager.HEIGHT) return null;
+		return gm[x, y];
+	}
+
+	string Swipe(int x1, int y1, int x2, int y2)
+	{
+		Board from = Cell(x1, y1);
+		if(from == null || Cell(x2, y2) == null) return "no such cells";
+		if(!from.IsFilled) return "no piece at " + x1 + " " + y1;
+		from.Piece.GO.GetComponent<PieceTracker>().DragTo(new Point(x2, y2));
+		return "swiped " + x1 + " " + y1 + " " + x2 + " " + y2;
+	}
+
+	string Tap(int x, int y)
+	{
+		Board cell = Cell(x, y);
+		if(cell == null) return "no such cell";
+		if(cell.IsFilled) cell.Piece.GO.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+		GameObject panel = cell.Panel[BoardPanel.TYPE.DEFAULT];
+		if(panel != null) panel.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+		return "tapped " + x + " " + y;
+	}
+
+	/// <summary>Score, moves and the board: GameManager's own picture, then each cell that is not plain.</summary>
+	static void ShowBoard(StringBuilder sb)
+	{
+		GameManager gm = JMFUtils.GM;
+		if(gm == null || gm.CurrentLevel == null) return;
+		sb.AppendLine("level: " + gm.CurrentLevel.GlobalIndex + "  state: " + gm.State + "  score: " + gm.Score
+			+ (gm.CurrentLevel.isTimerGame ? "  time: " + Mathf.Max(0, gm.GivenTime - gm.PlayTime) : "  moves: " + (gm.AllowedMoves - gm.Moves)));
+		sb.AppendLine("board:");
+		sb.Append(gm.ToString());
+		for(int y = GameManager.HEIGHT - 1; y >= 0; y--) {
+			for(int x = 0; x < GameManager.WIDTH; x++) {
+				Board bd = gm[x, y];
+				string piece = bd.PD != null && !(bd.PD is NormalPiece) ? bd.PD.GetType().Name : null;
+				string panel = bd.PND != null && !(bd.PND is BasicPanel) ? bd.PND.GetType().Name : null;
+				if(piece != null || panel != null)
+					sb.AppendLine("cell " + x + " " + y + ": " + (piece ?? "-") + " / " + (panel ?? "-"));
+			}
+		}
 	}
 
 	/// <summary>The handlers a button press may reach, top-most first: popups, overlay, scene.</summary>
@@ -137,6 +195,7 @@ public class Player
 		}
 		sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "-"));
 		foreach(string t in texts) sb.AppendLine("text " + t);
+		ShowBoard(sb);
 		return sb.ToString().TrimEnd();
 	}
 }

@@ -25,25 +25,28 @@ public static class SceneRegistry
 			Make<QuitPopupHandler>("QuitPopup", null, false);
 		});
 
+		PlayScenes.Register();
+
 		EngineHost.RegisterScene("Menu", () => {
 			Camera();
 			Make<MenuSceneHandler>("MenuScene");
 		});
 	}
 
-	static tk2dCamera Camera()
+	public static tk2dCamera Camera()
 	{
 		Camera cam = Make<Camera>("Main Camera");
 		cam.tag = "MainCamera";
 		return cam.gameObject.AddComponent<tk2dCamera>();
 	}
 
-	/// <summary>A new object carrying T, under parent, active or not.</summary>
+	/// <summary>A new object carrying T (its own Transform where T is one), under parent, active or not.</summary>
 	public static T Make<T>(string name, Transform parent = null, bool active = true) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		if(parent != null) go.transform.parent = parent;
 		go.SetActive(active);
-		return go.AddComponent<T>();
+		T had = go.GetComponent<T>();
+		return had != null ? had : go.AddComponent<T>();
 	}
 }

@@ -40,8 +40,8 @@ public class BombPiece : PieceDefinition
             gp.Owner.ShadedDurability--;
 
         // 먹은 블록 수 모은 결과창에 표시
-        if (BOOM.Data.gameData.record.CollectedFruitsCount + 1 <= int.MaxValue)
-            BOOM.Data.gameData.record.CollectedFruitsCount++;
+        if (Data.DataContainer<Data.Root>.Data.gameData.record.CollectedFruitsCount + 1 <= int.MaxValue)
+            Data.DataContainer<Data.Root>.Data.gameData.record.CollectedFruitsCount++;
 
         return _score;
     }

@@ -3,6 +3,7 @@ using PriveLio;
 using PriveLio.Analytics;
 using Holoville.HOTween;
 using PriveLio.RefactorItems;
+using Data;
 
 
 /// <summary>

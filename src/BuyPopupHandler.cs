@@ -4,6 +4,7 @@ using PriveLio.Diagnostics;
 using BM420.UI;
 using TMPro;
 using PriveLio.RefactorItems;
+using PriveLio;
 
 
 /// <summary>
@@ -213,9 +214,8 @@ public class BuyPopupHandler : MonoBehaviour, IPopupWnd
             case BUY_ITEM_TYPE.MOVE:
                 return REWARD_ITEM_TYPE.MOVE;
 
-            // BOMB maps to the MOVE reward type here, as does any unlisted value.
             case BUY_ITEM_TYPE.BOMB:
-                return REWARD_ITEM_TYPE.MOVE;
+                return REWARD_ITEM_TYPE.BOMB;
 
             case BUY_ITEM_TYPE.RAINBOW:
                 return REWARD_ITEM_TYPE.RAINBOW;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using PriveLio.Quest;
+using Data;
 
 /// <summary>
 /// Achievement for clearing level 146 (GlobalIndex), paying 20 coin.

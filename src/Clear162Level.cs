@@ -1,5 +1,6 @@
 using UnityEngine;
 using PriveLio.Quest;
+using Data;
 
 /// <summary>
 /// Achievement for clearing level 162 (GlobalIndex), rewarding one vmissile.

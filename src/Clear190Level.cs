@@ -1,3 +1,5 @@
+using Data;
+
 /// <summary>
 /// Quest that completes once the level whose GlobalIndex equals STAGE is cleared. ID is built from
 /// STAGE, but Description is a literal, so keep that text in step with STAGE.

@@ -1,3 +1,5 @@
+using Data;
+
 /// <summary>
 /// Quest that completes once the level whose GlobalIndex equals STAGE is cleared. ID is built from
 /// STAGE, giving "Clear50Level", so changing STAGE also changes the ID.

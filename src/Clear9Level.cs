@@ -1,3 +1,5 @@
+using Data;
+
 /// <summary>
 /// Quest that completes once level 9 is cleared. The ID, the Description and both GlobalIndex
 /// checks use the literal 9 rather than STAGE, so keep them all in step.

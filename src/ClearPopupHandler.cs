@@ -6,6 +6,7 @@ using PriveLio.Diagnostics;
 using BM420.UI;
 using TMPro;
 using PriveLio.RefactorItems;
+using PriveLio;
 
 
 /// <summary>
@@ -78,6 +79,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
     /// </summary>
     public void OnWillLeavePopup()
     {
+        Scene.Unlock();
         if (coroutine1 != null)
         {
             StopCoroutine(coroutine1);

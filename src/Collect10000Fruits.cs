@@ -1,3 +1,5 @@
+using Data;
+
 /// <summary>
 /// Quest that completes once the stored total of collected fruits reaches GOAL. ID and Description
 /// are built from GOAL, giving "Collect10000Fruits".

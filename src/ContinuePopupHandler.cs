@@ -46,7 +46,7 @@ public class ContinuePopupHandler : MonoBehaviour, IPopupWnd {
             move.SetActive(false);
         } else {
             title.text = "Out of moves!";
-            desc.text = "Add 5 moves to continue!";
+            desc.text = JMFUtils.GM.CurrentLevel.isMaxMovesGame ? "Add 5 moves to continue!" : "Add 15 seconds to continue!";
             timeBomb.SetActive(false);
             move.SetActive(true);
         }

@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
 
 	#region trivial
 	public int ColorCount { get { return colorIndices.Count; } }
-	public IEnumerable Boards { get { return boards; } }
+	public IEnumerable<Board> Boards { get { return boards; } }
 	/// <summary>
 	/// Cells are larger on screens with aspect 0.66 or below, that is, on narrower screens.
 	/// </summary>
@@ -1139,10 +1139,10 @@ public class GameManager : MonoBehaviour
 				//JMF Cookie 보물상자
 				if(pnd is DirtPanel && pd is GoldPiece)
 				{					
-					// A gold piece on a dirt panel swaps in the panel definition and panel info at
-					// slot 64 instead of this cell's own.
+					// A gold piece on a dirt panel swaps in the panel definition at slot 64
+					// (PayDirtPanel), reading this cell's own panel info.
 					pnd = PanelTypes [64];
-					pi = pnd.ConvertToPanelInfo(level.panelInfos [64]);
+					pi = pnd.ConvertToPanelInfo(level.panelInfos [index]);
 				}
 
 				if (pnd is PortalA) {
@@ -1177,7 +1177,7 @@ public class GameManager : MonoBehaviour
 					}
 					bd.ResetPanel (pnd, level.strengths [index] - 1, pi, color);					
 				} else if (pnd is BasicPanel && level.conveyorInfos [index] != string.Empty) {
-					PanelDefinition conveyorPnd = new ConveyorPanel ();
+					PanelDefinition conveyorPnd = GetPanelType<ConveyorPanel> ();
 					pi = conveyorPnd.ConvertToPanelInfo (level.conveyorInfos [index]);
 					bd.ResetPanel (conveyorPnd, level.strengths [index] - 1, pi, level.colors [index] - 1);				
 				} else {			
@@ -1231,7 +1231,7 @@ public class GameManager : MonoBehaviour
 							if (pd is TimeBombPiece) {
 								bd.ResetPiece (pd, ci, -1, fallBackTime);
 							} else if (pd.isMatchable) {
-								bd.ResetPiece(pd, ci, fallBackTime, 0);							
+								bd.ResetPiece(pd, ci, -1, fallBackTime);							
 							}
 							else if (pd is BlueberryPuddingPiece) {
 								bd.ResetPiece(pd, 0, level.pieceStrengths[index], 0);
@@ -1678,7 +1678,7 @@ public class GameManager : MonoBehaviour
 			isCollected = true;
 
 			IncreaseTreasure (bd, (bd.PD as TreasurePiece).Type);
-			bd.RemovePiece (false);
+			bd.RemovePiece ();
 		}
 		return isCollected;
 	}

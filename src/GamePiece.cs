@@ -222,8 +222,8 @@ public class GamePiece
 	{
 		Debugger.Assert( _pd != null, "GamePiece.Reset : PieceDefinition is null." );
 
-		// An out-of-range durability is clamped into 0..imageNames.Length-1. A value equal to
-		// Length is not caught by the test and passes through unchanged.
+		// Durability counts the hits left, one image each, so 0..imageNames.Length is kept; a
+		// value outside that is clamped into 0..imageNames.Length-1.
 		if ( _durability < 0 || _durability > _pd.imageNames.Length )
 		{
 			_durability = Mathf.Clamp( _durability, 0, _pd.imageNames.Length-1 );

@@ -145,6 +145,12 @@ public class IdlePump : GamePump
 			return this;
 		}
 
+		// Time runs out while the board waits for a move.
+		if ( GM.IsFailLevel() )
+		{
+			return GM.failPump;
+		}
+
 		var _boardForSuggestion = GM.GetSuggestablePieces();
 
 		// With no move left the board is shuffled at once, without waiting for the timer.
@@ -187,7 +193,7 @@ public class WaitStablePump : GamePump
 
 		foreach ( var board in GM.Boards )
 		{
-			if ( board.State != Board.STATE.READY )
+			if ( board.State != Board.STATE.STABLE )
 			{
 				return this;
 			}

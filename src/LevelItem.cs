@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Data;
+using PriveLio;
+using PriveLio.Diagnostics;
 
 public class LevelItem : BMRecycler
 {

@@ -48,6 +48,9 @@ public class Move : MonoBehaviour
 
     void OnChangeRemainMove(int remainMove)
     {
+        // The overlay binds the label a moment after entering; a start booster's moves come before.
+        if (textMesh == null)
+            return;
         // Negative counts display as 0.
         textMesh.text = Mathf.Max(0, remainMove).ToString();
 

@@ -102,8 +102,6 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 	public GAME_ITEM equipment;
 	tk2dTextMesh winningConditionGainLabel;
 
-	BMCommon.PromotionPlanner.Plan plan = null;
-
 	Vector3 orgMaskPos;
 	Vector3 orgWarningMessagePosition;
 
@@ -719,7 +717,7 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 
         if(BMSoundHelper.EnableBGM == true)
         {
-            if(JMFUtils.GM.CurrentLevel.Type == LEVEL_TYPE.TIME_LIMIT)
+            if(JMFUtils.GM.CurrentLevel.Type == LEVEL_TYPE.HIDDEN)
                 BMSoundHelper.PlayBGM("play_bgm2", loop: true, overlap: true);
             else
                 BMSoundHelper.PlayBGM("play_bgm", loop: true, overlap: true);
@@ -739,12 +737,12 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 
     /// <summary>
     /// This is called after a purchase. bFirceflag lets SelectItem equip the booster even when the
-    /// game state is not PLAY, for example while the board is paused behind the buy popup. The flag
-    /// is never cleared here.
+    /// game state is not PLAY, for example while the board is paused behind the buy popup. Start
+    /// boosters and extra moves have no toggle to select.
     /// </summary>
     public void MessageBuyAndSelectChk(BUY_ITEM_TYPE type)
     {
-        if (SelectTogle != null)
+        if (SelectTogle != null && type != BUY_ITEM_TYPE.MOVE && type != BUY_ITEM_TYPE.BOMB && type != BUY_ITEM_TYPE.RAINBOW)
         {
             // The toggle is forced on before re-entering the click handler, so that SelectItem
             // takes the equip branch rather than the unequip branch.
@@ -772,6 +770,7 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
             {
                 OnClickMagicWand(SelectTogle);
             }
+            bFirceflag = false;
         }
     }
 

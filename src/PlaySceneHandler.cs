@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using PriveLio.Diagnostics;
 using UnityEngine;
+using PriveLio;
+using Data;
 
 public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
+using PriveLio;
 
 /// <summary>
 /// Drives the collection gauge for one colour and, when it is full, flies a bubble to a board tile
@@ -11,8 +12,7 @@ public class SpecialOfferManager : MonoBehaviour
 {
     public PlayOverlayHandler _playOverlayHandler = null;
     /// <summary>
-    /// Static handle to the instance; it is set in Start, so reads before the first Start return
-    /// null.
+    /// Static handle to the instance, set in Awake.
     /// </summary>
     public static SpecialOfferManager SO
     {
@@ -48,7 +48,7 @@ public class SpecialOfferManager : MonoBehaviour
 
     public Material[] bubbleMaterials = null;
 
-    void Start()
+    void Awake()
     {
         instance = this;
     }

@@ -9,6 +9,7 @@ using PriveLio.UI;
 using Holoville.HOTween;
 
 using JPMosqWrapper;
+using Data;
 
 public class WorldSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 	private class ThemeItem {
@@ -520,9 +521,8 @@ public class WorldSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 			}
 		}
 		
-		// liveIndex is the global index of the last opened level, read as a number in the same
-		// form as GlobalIndex. The lookup is for liveIndex - 1, so lastOpenedLevel is the level
-		// just before the newest opened one.
+		// liveIndex is the 1-based GlobalIndex of the newest opened level; GetLevelFromIndex counts
+		// from 0, so liveIndex - 1 gives that level.
 		lastOpenedLevel = DataContainer<Data.Root>.Data.GetLevelFromIndex(liveIndex - 1);
 
 		Debugger.Assert(currentLevel != null);

@@ -210,7 +210,7 @@ public class XPiece : PieceDefinition
 		pp.Play ();
 	}
 
-	public override float ShowDestroyEffect (GamePiece gp, PieceDefinition hitPD)
+	public override float ShowDestroyEffect (GamePiece gp)
 	{
 		return effectTime;
 	}

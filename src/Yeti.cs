@@ -89,7 +89,7 @@ public class Yeti : BMRecycler
             path[1] = mid_pos;
             path[2] = end_pos;
 
-            var prams = new TweenParms().Prop("position", new Holoville.HOTween.Plugins.PlugVector3Path(path, PathType.Curve)).Ease(EaseType.EaseInOutSine);
+            var prams = new TweenParms().Prop("position", new Holoville.HOTween.Plugins.PlugVector3Path(path, PathType.Curved)).Ease(EaseType.EaseInOutSine);
             seq.Append(HOTween.To(body.transform, 0.8f, prams));
 
             prams = new TweenParms().Prop("localRotation", new Vector3(0f, 0f, 130f)).Ease(EaseType.Linear);

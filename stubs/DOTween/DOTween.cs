@@ -26,7 +26,8 @@ namespace DG.Tweening
 			foreach (Motion m in Find(targetOrId)) m.Kill(complete);
 		}
 
-		public static int TotalPlayingTweens() { return Motion.Count(Motion.DOTweens, false); }
+		// Stand-in only: tweens playing that will end (endless loops left out); the host waits for 0.
+		public static int RunningCount { get { return Motion.Count(Motion.DOTweens, true); } }
 
 		static List<Motion> Find(object targetOrId)
 		{

@@ -67,7 +67,8 @@ public sealed class GameRun
 		foreach((FieldInfo f, object first) in firstValues) {
 			object now = f.GetValue(null);
 			if(f.IsInitOnly) {
-				if(now is IList list) { list.Clear(); foreach(object o in (IList)first) list.Add(o); }
+				if(now is Array array) Array.Copy((Array)first, array, array.Length);
+				else if(now is IList list) { list.Clear(); foreach(object o in (IList)first) list.Add(o); }
 				else if(now is IDictionary map) { map.Clear(); foreach(DictionaryEntry e in (IDictionary)first) map.Add(e.Key, e.Value); }
 			} else {
 				f.SetValue(null, Copy(first));

@@ -1,0 +1,4 @@
+public enum BANK_ITEM_TYPE
+{
+	LIKE
+}

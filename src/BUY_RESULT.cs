@@ -1,0 +1,5 @@
+public enum BUY_RESULT
+{
+	BUY,
+	CANCLE
+}

@@ -1,0 +1,6 @@
+public enum CLEAR_RESULT
+{
+	CLOSE,
+	NEXT_LEVEL,
+	REPLAY
+}

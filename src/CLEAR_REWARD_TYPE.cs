@@ -1,0 +1,4 @@
+public enum CLEAR_REWARD_TYPE
+{
+	EPISODE_CLEAR
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// A coloured block filling its cell; matches of its colour next to it wear it down.
+/// </summary>
+public class ColorBlockPanel : PanelDefinition
+{
+	/// <summary>
+	/// How many are left on the board.
+	/// </summary>
+	public static int TotalCount { get; set; }
+
+	public override bool IsSolid(BoardPanel bp) => true;
+	public override bool IsFallable(BoardPanel bp) => false;
+	public override bool IsFillable(BoardPanel bp) => false;
+	public override bool IsMatchable(BoardPanel bp) => false;
+	public override bool IsStealable(BoardPanel bp) => false;
+	public override bool IsSwitchable(BoardPanel bp) => false;
+	public override bool IsDestroyable(BoardPanel bp) => true;
+	public override bool IsSplashHitable(BoardPanel bp) => true;
+	public override bool IsDestroyablePiece(BoardPanel bp) => false;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for time bombs.
+/// </summary>
+public class CreatorBombPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for chest keys.
+/// </summary>
+public class CreatorChestKeyPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for treasures and time bombs.
+/// </summary>
+public class CreatorIcecreamBombPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for treasures.
+/// </summary>
+public class CreatorIcecreamPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for raspberry macaroons and time bombs.
+/// </summary>
+public class CreatorMacaroonBombPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for raspberry macaroons and chest keys.
+/// </summary>
+public class CreatorMacaroonChestKeyPanel : CreatorPanel
+{
+}

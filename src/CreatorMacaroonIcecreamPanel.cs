@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for raspberry macaroons and treasures.
+/// </summary>
+public class CreatorMacaroonIcecreamPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for raspberry macaroons.
+/// </summary>
+public class CreatorMacaroonPanel : CreatorPanel
+{
+}

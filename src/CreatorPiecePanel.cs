@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for pieces.
+/// </summary>
+public class CreatorPiecePanel : CreatorPanel
+{
+}

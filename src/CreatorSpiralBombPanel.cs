@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for spiral snow and time bombs.
+/// </summary>
+public class CreatorSpiralBombPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A creator panel for spiral snow.
+/// </summary>
+public class CreatorSpiralPanel : CreatorPanel
+{
+}

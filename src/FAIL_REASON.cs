@@ -1,0 +1,5 @@
+// Why a level was lost.
+public enum FAIL_REASON
+{
+	NONE,
+}

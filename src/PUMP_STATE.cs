@@ -1,0 +1,21 @@
+// Which step of the board loop a pump is.
+public enum PUMP_STATE
+{
+	IDLE,
+	WAIT,
+	SHUFFLE,
+	DROP,
+	MATCH,
+	CAKE,
+	TIMEBOMB,
+	SNOWMAN,
+	CONVEYOR,
+	CHAMELEON,
+	PENGUIN_JUMP,
+	PENGUIN_SPAWN,
+	YETI,
+	WELL,
+	SPECIAL_OFFER,
+	CLEAR,
+	FAIL,
+}

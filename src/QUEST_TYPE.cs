@@ -1,0 +1,4 @@
+public enum QUEST_TYPE
+{
+	NORMAL
+}

@@ -1,0 +1,12 @@
+// In the order of BUY_ITEM_TYPE.
+public enum REWARD_ITEM_TYPE
+{
+	MOVE,
+	BOMB,
+	RAINBOW,
+	HAMMER,
+	SWAP,
+	H_MISSILE,
+	V_MISSILE,
+	MAGIC_WAND
+}

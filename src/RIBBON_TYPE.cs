@@ -1,0 +1,5 @@
+public enum RIBBON_TYPE
+{
+	MISSION,
+	COMPLETE
+}

@@ -1,0 +1,4 @@
+// The material of a snow crash; the value indexes SnowCrash.materials.
+public enum SNOW_CRASH_TYPE
+{
+}

@@ -1,0 +1,6 @@
+public enum THEME_AREA
+{
+	ONE,
+	TWO,
+	THREE
+}

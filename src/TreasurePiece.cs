@@ -1,0 +1,12 @@
+/// <summary>
+/// Base of the six treasures (sinkers): they fall to the level's goal cells and are collected there.
+/// </summary>
+public abstract class TreasurePiece : PieceDefinition
+{
+	public abstract SINKER_TYPE Type { get; }
+
+	/// <summary>
+	/// Whether another one may come onto the board: collected plus on board still below the goal.
+	/// </summary>
+	public abstract bool CanSpawn();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Coloured piece of the cave-boss levels.
+/// </summary>
+public class YetiBallPiece : PieceDefinition
+{
+}
