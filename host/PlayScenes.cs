@@ -87,6 +87,7 @@ public static class PlayScenes
 			SceneRegistry.Make<RewardPopupHandler>("RewardPopup", null, false);
 			SceneRegistry.Make<HowToPlayPopupHandler>("HowToPlayPopup", null, false);
 			SceneRegistry.Make<QuitPopupHandler>("QuitPopup", null, false);
+			EditorScenes.AddToPlayScene();
 		});
 	}
 

@@ -16,23 +16,29 @@ public class Player
 	public bool Quit { get { return quit || EngineHost.QuitRequested; } }
 	bool quit;
 
+	/// <summary>
+	/// Starts the program as the Unity player does, with the title scene (which makes the Director
+	/// and the quest manager), then enters the scene asked for the way the game enters it.
+	/// </summary>
 	public string Start(string start)
 	{
 		SceneRegistry.RegisterAll();
 		string[] words = start.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string name = words.Length > 0 ? words[0] : "Main";
-		switch(name) {
-		case "Main": Scene.ChangeUnityScene("Main", "MainScene", null, "Loading"); break;
-		case "Menu": Scene.ChangeUnityScene("Menu", "MenuScene", null, "Loading"); break;
-		case "Play":
-			Data.Level level = Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(words.Length > 1 ? int.Parse(words[1]) - 1 : 0);
+		Data.Level level = null;
+		if(name == "Play") {
+			level = Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(words.Length > 1 ? int.Parse(words[1]) - 1 : 0);
 			if(level == null) return "no level " + words[1];
-			Scene.ChangeUnityScene("Play", "PlayScene", level, "Loading");
-			break;
-		default:
-			if(!EngineHost.HasScene(name)) return "no scene " + name;
-			UnityEngine.SceneManagement.SceneManager.LoadScene(name);
-			break;
+		} else if(!EngineHost.HasScene(name)) {
+			return "no scene " + name;
+		}
+		Scene.ChangeUnityScene("Main", "MainScene", null, "Loading");
+		EngineHost.Step();
+		switch(name) {
+		case "Main": break;
+		case "Menu": Scene.ChangeUnityScene("Menu", "MenuScene", null, "Loading"); break;
+		case "Play": Scene.ChangeUnityScene("Play", "PlayScene", level, "Loading"); break;
+		default: UnityEngine.SceneManagement.SceneManager.LoadScene(name); break;
 		}
 		Settle();
 		return "started " + name;
@@ -192,10 +198,13 @@ public class Player
 				if(a.isPlaying && a.loop && a.clip != null) music.Add(a.clip.name);
 			foreach(tk2dTextMesh t in go.GetComponents<tk2dTextMesh>())
 				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
+			foreach(TMPro.TextMeshPro t in go.GetComponents<TMPro.TextMeshPro>())
+				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
 		}
 		sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "-"));
 		foreach(string t in texts) sb.AppendLine("text " + t);
 		ShowBoard(sb);
+		if(UnityEngine.Object.FindObjectOfType<JPMBoard>() != null) sb.AppendLine(EditorScenes.ShowJpm());
 		return sb.ToString().TrimEnd();
 	}
 }

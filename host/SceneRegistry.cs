@@ -13,8 +13,9 @@ public static class SceneRegistry
 	{
 		if(registered) return;
 		registered = true;
+		EditorScenes.Register();
 
-		EngineHost.RegisterPrefab("Prefabs/QuestManager", () => Make<PriveLio.Quest.QuestManager>("QuestManager").gameObject);
+		QuestScenes.Register();
 
 		EngineHost.RegisterScene("Main", () => {
 			tk2dCamera cam = Camera();

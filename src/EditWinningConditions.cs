@@ -4,6 +4,7 @@ using UnityEngine;
 using JsonFx.Json;
 using PriveLio.Diagnostics;
 using System.Linq;
+using Data;
 
 public class EditWinningConditions : MonoBehaviour
 {

@@ -69,6 +69,13 @@ public class LevelEditorSceneHandler : SingletonMonoBehaviour<LevelEditorSceneHa
 
 	public void OnEnterScene(object param)
 	{
+		level = (Data.Level)param;
+		for (int i = cells.Count; i < boardSize.x * boardSize.y; i++) {
+			LECell cell = Instantiate(cellMold, cellContainer);
+			cell.PT = new Point(i % boardSize.x, i / boardSize.x);
+			cell.transform.localPosition = new Vector3((cell.PT.x - boardSize.x / 2) * CELL_GAP_DISTANCE, (cell.PT.y - boardSize.y / 2) * CELL_GAP_DISTANCE, 0);
+			cells.Add(cell);
+		}
 	}
 
 	public void OnLeaveScene()

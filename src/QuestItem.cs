@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Holoville.HOTween;
+using PriveLio;
 
 public class QuestItem : BMRecycler
 {

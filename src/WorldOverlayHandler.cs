@@ -60,7 +60,8 @@ public class WorldOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 
 	public void SetQuestNotiIcon()
 	{
-		questNoti.SetActive(false);
+		questNoti.SetActive(PriveLio.Quest.QuestManager.HasUnclaimed);
+		UpdateCoin();
 	}
 
 	void UpdateCoin()
@@ -72,5 +73,11 @@ public class WorldOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 	{
 		BMSoundHelper.Play("button_click", false);
 		Scene.ShowPopup("DailySpinPopup");
+	}
+
+	void OnClickQuest(tk2dUIItem item)
+	{
+		BMSoundHelper.Play("button_click", false);
+		Scene.ShowPopup("QuestPopup");
 	}
 }
