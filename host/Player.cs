@@ -29,6 +29,7 @@ public class Player
 			if(level == null) return "no level " + words[1];
 			Scene.ChangeUnityScene("Play", "PlayScene", level, "Loading");
 			break;
+		case string world when world.StartsWith("World") && EngineHost.HasScene(world): WorldScenes.Enter(world); break;
 		default:
 			if(!EngineHost.HasScene(name)) return "no scene " + name;
 			UnityEngine.SceneManagement.SceneManager.LoadScene(name);
@@ -49,6 +50,7 @@ public class Player
 			case "click": answer = Click(w[1], w.Length > 2 ? w[2] : null); break;
 			case "swipe": answer = Swipe(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), int.Parse(w[4])); break;
 			case "tap": answer = Tap(int.Parse(w[1]), int.Parse(w[2])); break;
+			case "level": answer = WorldScenes.Level(int.Parse(w[1])); break;
 			case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.Step(); answer = "back"; break;
 			case "wait": EngineHost.Advance(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); answer = "waited " + w[1]; break;
 			case "show": return Show();
@@ -195,6 +197,7 @@ public class Player
 		}
 		sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "-"));
 		foreach(string t in texts) sb.AppendLine("text " + t);
+		WorldScenes.Show(sb);
 		ShowBoard(sb);
 		return sb.ToString().TrimEnd();
 	}

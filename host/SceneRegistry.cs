@@ -26,6 +26,7 @@ public static class SceneRegistry
 		});
 
 		PlayScenes.Register();
+		WorldScenes.Register();
 
 		EngineHost.RegisterScene("Menu", () => {
 			Camera();
