@@ -349,6 +349,7 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd {
     }
 
     void OnClickSpin() {
+        if (!buttonOn.activeSelf) return; // the spin button shows only while a spin is free
         BMSoundHelper.Play("button_click", false);
         StartRound();
     }
