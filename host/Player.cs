@@ -38,6 +38,7 @@ public class Player
 		case "Main": break;
 		case "Menu": Scene.ChangeUnityScene("Menu", "MenuScene", null, "Loading"); break;
 		case "Play": Scene.ChangeUnityScene("Play", "PlayScene", level, "Loading"); break;
+		case string world when world.StartsWith("World"): WorldScenes.Enter(world); break;
 		default: UnityEngine.SceneManagement.SceneManager.LoadScene(name); break;
 		}
 		Settle();
@@ -55,6 +56,7 @@ public class Player
 			case "click": answer = Click(w[1], w.Length > 2 ? w[2] : null); break;
 			case "swipe": answer = Swipe(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), int.Parse(w[4])); break;
 			case "tap": answer = Tap(int.Parse(w[1]), int.Parse(w[2])); break;
+			case "level": answer = WorldScenes.Level(int.Parse(w[1])); break;
 			case "back": EngineHost.PressKey(KeyCode.Escape); EngineHost.Step(); answer = "back"; break;
 			case "wait": EngineHost.Advance(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); answer = "waited " + w[1]; break;
 			case "show": return Show();
@@ -203,6 +205,7 @@ public class Player
 		}
 		sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "-"));
 		foreach(string t in texts) sb.AppendLine("text " + t);
+		WorldScenes.Show(sb);
 		ShowBoard(sb);
 		if(UnityEngine.Object.FindObjectOfType<JPMBoard>() != null) sb.AppendLine(EditorScenes.ShowJpm());
 		return sb.ToString().TrimEnd();

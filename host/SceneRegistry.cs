@@ -27,6 +27,7 @@ public static class SceneRegistry
 		});
 
 		PlayScenes.Register();
+		WorldScenes.Register();
 
 		EngineHost.RegisterScene("Menu", () => {
 			Camera();

@@ -39,13 +39,9 @@ public class QuestTests
 	/// <summary>Until the world scenes are registered: a scene with the world overlay and the quest list, the QuestManager kept from the title.</summary>
 	static void ToWorld(GameRun run)
 	{
-		EngineHost.RegisterScene("QuestWorld", () => {
-			SceneRegistry.Camera();
-			SceneRegistry.Make<WorldOverlayHandler>("WorldOverlay", null, false);
-			QuestScenes.QuestPopup(null);
-		});
-		UnityEngine.SceneManagement.SceneManager.LoadScene("QuestWorld");
-		Scene.ShowOverlay("WorldOverlay", null);
+		WorldScenes.Enter("World01");
+		run.Do("wait 5");
+		while(Scene.Popups.Length > 0) run.Do("back");
 		run.Do("click OnClickQuest");
 	}
 
