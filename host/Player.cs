@@ -166,7 +166,6 @@ public class Player
 					}
 				}
 				m.Invoke(mb, args);
-				if(button != null) UnityEngine.Object.Destroy(button);
 				return "clicked " + mb.GetType().Name + "." + method + (arg != null ? " " + arg : "");
 			}
 		}

@@ -22,19 +22,21 @@ public sealed class GameRun
 	/// <summary>What the game wrote to standard error (Debug.Log and the stand-ins' logs).</summary>
 	public readonly StringWriter Log = new StringWriter();
 
-	public GameRun(string start = "Main", string cheat = null)
+	/// <param name="before">Runs on the fresh state before the start, e.g. to change a level.</param>
+	public GameRun(string start = "Main", string cheat = null, Action before = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_CHEAT", cheat);
-		Restart(start);
+		Restart(start, before);
 	}
 
-	public GameRun Restart(string start)
+	public GameRun Restart(string start, Action before = null)
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
 		Console.SetError(Log);
 		EngineHost.Reset();
 		ResetStatics();
 		Player = new Player();
+		if(before != null) before();
 		Started = Player.Start(start);
 		return this;
 	}

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Issue 6: boosters before play, items in play, coins, buying, continues, pause and quit, unlocks.
-/// Level 9 has one move (out of moves at once), level 3 is timed, level 1 is easy and has a tutorial;
+/// Level 9 is given one move here (out of moves at once), level 3 is timed, level 1 is easy and has a tutorial;
 /// coins come from the test, as the world map's gold seeds would give them.
 /// </summary>
 public class ItemTests
@@ -18,7 +18,7 @@ public class ItemTests
 
 	static GameRun Start(string start, params (string key, int n)[] wallet)
 	{
-		GameRun run = new GameRun(start);
+		GameRun run = new GameRun(start, before: () => Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(8).allowedMoves = 1);
 		foreach(var w in wallet) Wallet.Gain(w.key, w.n);
 		run.Do("show");
 		return run;
