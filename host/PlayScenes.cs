@@ -32,7 +32,7 @@ public static class PlayScenes
 		Prefab<SpriteRenderer>("GainedCrystal");
 		Prefab<ForkPrefab>("ForkPrefab");
 		Prefab<Transform>("Triangle");
-		Prefab<Transform>("Fairy");
+		Prefab<Fairy>("Fairy");
 
 		EngineHost.RegisterScene("Play", () => {
 			tk2dCamera cam = SceneRegistry.Camera();

@@ -1,4 +1,6 @@
 // The pooled object of a piece: its sprite by type and colour, and the counts of some types on the board.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -10,6 +12,19 @@ public class Block : BMRecycler
 	public bool isShinable;
 
 	static int generation;
+
+	/// <summary>
+	/// The component that marks (and counts) each kind of block; the object carries the one of its
+	/// kind enabled.
+	/// </summary>
+	static readonly Dictionary<PIECES, Type> kinds = new Dictionary<PIECES, Type> {
+		{ PIECES.SINKER_1, typeof(IcePop) }, { PIECES.SINKER_2, typeof(IcecreamCone) },
+		{ PIECES.SINKER_3, typeof(TeddyBear) }, { PIECES.SINKER_4, typeof(Tube) },
+		{ PIECES.SINKER_5, typeof(Sandbox) }, { PIECES.SINKER_6, typeof(ToyCar) },
+		{ PIECES.MOVEBOMB, typeof(TimeBomb) }, { PIECES.BOOSTER_EFFECT_ABSORBER_1, typeof(SpiralSnow) },
+		{ PIECES.BOOSTER_EFFECT_ABSORBER_3, typeof(RaspberryMacaroon) }, { PIECES.RANDOM_CHANGER, typeof(Mystery) },
+		{ PIECES.CLIMBER, typeof(Penguin) }, { PIECES.BOSS_ATTACKER, typeof(YetiBall) },
+	};
 
 	PIECES type = PIECES.NONE;
 	int life = -1;
@@ -56,6 +71,7 @@ public class Block : BMRecycler
 		isShinable = type != PIECES.NONE;
 		MoveBombFallBackTime = fallBackTime;
 		ChangeColor(colorIndex);
+		EnableKind();
 	}
 
 	public void ChangeColor(int colorIndex)
@@ -81,8 +97,21 @@ public class Block : BMRecycler
 		base.Release();
 		Uncount();
 		type = PIECES.NONE;
+		EnableKind();
 		Owner = null;
 		gameObject.name = "Piece";
+	}
+
+	void EnableKind()
+	{
+		Type kind;
+		kinds.TryGetValue(type, out kind);
+		if (kind != null && gameObject.GetComponent(kind) == null)
+			gameObject.AddComponent(kind);
+		foreach (Block block in GetComponents<Block>()) {
+			if (block.GetType() != typeof(Block))
+				block.enabled = block.GetType() == kind;
+		}
 	}
 
 	void Uncount()

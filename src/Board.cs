@@ -1,6 +1,7 @@
 // One cell of the board: its place and neighbours, its panel and piece, hits, and the gravity that fills it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 
@@ -24,6 +25,7 @@ public class Board
 	STATE state = STATE.STABLE;
 	GamePiece piece;
 	int shadedDurability = -1;
+	bool isHoney;
 	int waitCount = 0;
 	GamePiece lastSpawned;
 
@@ -160,11 +162,22 @@ public class Board
 	public bool IsNeedDropCheck { get; set; }
 	public bool IsNeedWaterDropCreateCheck { get; set; }
 	public bool IsStealed { get; set; }
-	public bool IsHoney { get; set; }
+	public bool IsHoney
+	{
+		get { return isHoney; }
+		set
+		{
+			bool spread = value && !isHoney;
+			isHoney = value;
+			if (spread)
+				JMFRelay.FireOnChangeRemainHoney();
+		}
+	}
 	public int BlockerDirection { get; set; }
 
 	/// <summary>
-	/// -1 is no underlay; clearing the last layer shows the gain on the mission board.
+	/// -1 is no underlay; clearing the last layer shows the gain on the mission board, and frees
+	/// the fairy of a puzzle group whose cells are all clear.
 	/// </summary>
 	public int ShadedDurability
 	{
@@ -175,6 +188,8 @@ public class Board
 			shadedDurability = Mathf.Max(-1, value);
 			if (cleared)
 				MissionCollectManager.ins.AnimateGainShaded(this);
+			if (cleared && FairyGroupNumber >= 0 && GM.Boards.All(bd => bd.FairyGroupNumber != FairyGroupNumber || bd.ShadedDurability < 0))
+				GM.IncreaseFairyRescue(Panel, Panel[BoardPanel.TYPE.DEFAULT]);
 		}
 	}
 
@@ -353,7 +368,7 @@ public class Board
 				from = last.Top;
 
 			if (from == null || from.PND is CreatorPanel) {
-				Spawn(last);
+				Spawn(last, from);
 				return true;
 			}
 			if (from.IsFilled) {
@@ -392,14 +407,14 @@ public class Board
 	}
 
 	/// <summary>
-	/// Spawns over top, the highest cell of the column; a piece still falling from there keeps
-	/// the new one a cell above it.
+	/// Spawns over top, the highest cell of the column under creator (null at the board's edge);
+	/// a piece still falling from there keeps the new one a cell above it.
 	/// </summary>
-	void Spawn(Board top)
+	void Spawn(Board top, Board creator)
 	{
 		PieceDefinition pd = null;
 		foreach (PieceDefinition type in GM.PieceTypes) {
-			if (type is NormalPiece)
+			if (type is NormalPiece || !CreatorPanel.IsSpawnableFrom(creator, type))
 				continue;
 			pd = type.GetSpawnableDefinition(PT);
 			if (pd != null)
@@ -407,6 +422,8 @@ public class Board
 		}
 		if (pd == null)
 			pd = GM.GetPieceType<NormalPiece>();
+		else if (creator != null)
+			creator.Panel[BoardPanel.TYPE.DEFAULT].GetComponent<Panel>().Spin();
 		ResetPiece(pd, pd.GetColorIndex());
 
 		Vector3 pos = top.Position + Vector3.up * GM.Size;

@@ -115,9 +115,11 @@ public class BoardPanel
 			int score = PND.destroyScore;
 			Durability--;
 			destroyed = force || Durability < 0;
+			PND.OnHit(this, destroyed);
 			if (destroyed) {
 				Reset(Owner.GM.GetPanelType<BasicPanel>(), 0);
 				Owner.IsNeedDropCheck = true;
+				Owner.IsNeedMatchCheck = true;
 			} else {
 				UpdateLayers();
 			}
@@ -134,8 +136,8 @@ public class BoardPanel
 			BMPool.Abandon(go);
 		layers.Clear();
 
-		PANELS look;
-		looks.TryGetValue(PND.GetType().Name, out look);
+		PANELS look = PANELS.NONE;
+		for (Type t = PND.GetType(); t != null && !looks.TryGetValue(t.Name, out look); t = t.BaseType);
 		string own = look == PANELS.CONVEYOR ? "Conveyor" : look == PANELS.SWIPE_BLOCKER ? "Blocker" : null;
 		Panel tile = AddLayer(TYPE.DEFAULT, "Panel", own == null ? look : PANELS.NONE);
 		if (PND.hasDefaultPanel) {

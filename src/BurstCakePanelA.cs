@@ -1,6 +1,6 @@
 /// <summary>
-/// The top left quarter of a burst cake.
+/// The top left quarter of a burst cake, which acts and counts as a fruits pizza quarter.
 /// </summary>
-public class BurstCakePanelA : CakePanel
+public class BurstCakePanelA : FruitsPizzaPanelA
 {
 }

@@ -1,7 +1,6 @@
 /// <summary>
-/// The top right quarter of a burst cake.
+/// The top right quarter of a burst cake, which acts and counts as a fruits pizza quarter.
 /// </summary>
-public class BurstCakePanelB : CakePanel
+public class BurstCakePanelB : FruitsPizzaPanelB
 {
-	protected override int Corner { get { return 1; } }
 }

@@ -1,7 +1,6 @@
 /// <summary>
-/// The bottom left quarter of a burst cake.
+/// The bottom left quarter of a burst cake, which acts and counts as a fruits pizza quarter.
 /// </summary>
-public class BurstCakePanelC : CakePanel
+public class BurstCakePanelC : FruitsPizzaPanelC
 {
-	protected override int Corner { get { return 2; } }
 }

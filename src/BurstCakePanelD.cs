@@ -1,7 +1,6 @@
 /// <summary>
-/// The bottom right quarter of a burst cake.
+/// The bottom right quarter of a burst cake, which acts and counts as a fruits pizza quarter.
 /// </summary>
-public class BurstCakePanelD : CakePanel
+public class BurstCakePanelD : FruitsPizzaPanelD
 {
-	protected override int Corner { get { return 3; } }
 }

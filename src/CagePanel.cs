@@ -6,7 +6,13 @@ public class CagePanel : PanelDefinition
 	/// <summary>
 	/// How many are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<CagePanel>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed)
+			MissionCollectManager.ins.AnimatePanelCollectMission(bp, bp[BoardPanel.TYPE.DEFAULT], "Cage", () => JMFRelay.onChangeRemainCage(TotalCount));
+	}
 
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;

@@ -2,14 +2,14 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One quarter of a 2x2 cake: A top left, B top right, C bottom left, D bottom right. Hits wear
-/// each quarter down; when all four are worn to 0 the cake explodes.
+/// each quarter down to 0; when all four are there, CakePump explodes the cake.
 /// </summary>
 public abstract class CakePanel : PanelDefinition
 {
 	/// <summary>
-	/// How many are left on the board.
+	/// How many cakes are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<CakePanelA>(); } }
 
 	/// <summary>
 	/// 0 for A, 1 for B, 2 for C, 3 for D.
@@ -43,13 +43,22 @@ public abstract class CakePanel : PanelDefinition
 		return true;
 	}
 
+	/// <summary>
+	/// The top left quarter shows the whole cake flying to the goal bar.
+	/// </summary>
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed && Corner == 0)
+			MissionCollectManager.ins.AnimateCakeCollectMission(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
+
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;
 	public override bool IsFillable(BoardPanel bp) => false;
 	public override bool IsMatchable(BoardPanel bp) => false;
 	public override bool IsStealable(BoardPanel bp) => false;
 	public override bool IsSwitchable(BoardPanel bp) => false;
-	public override bool IsDestroyable(BoardPanel bp) => true;
+	public override bool IsDestroyable(BoardPanel bp) => bp.Durability > 0;
 	public override bool IsSplashHitable(BoardPanel bp) => true;
 	public override bool IsDestroyablePiece(BoardPanel bp) => false;
 }

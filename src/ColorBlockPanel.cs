@@ -6,7 +6,14 @@ public class ColorBlockPanel : PanelDefinition
 	/// <summary>
 	/// How many are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<ColorBlockPanel>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		EffectManager.EM.PlayColorPanelCrash(bp.ColorIndex, bp.Owner.Position);
+		if (destroyed)
+			GM.IncreaseColorBlock(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
 
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;

@@ -6,9 +6,15 @@ using System.Collections.Generic;
 public abstract class FruitsPizzaPanel : CakePanel
 {
 	/// <summary>
-	/// How many are left on the board.
+	/// How many pizzas are left on the board.
 	/// </summary>
-	public static new int TotalCount { get; set; }
+	public static new int TotalCount { get { return CountOnBoard<FruitsPizzaPanelA>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed && Corner == 0)
+			MissionCollectManager.ins.AnimateFruitsPizzaCollectMission(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
 
 	public List<Board> GetOtherPizzas(BoardPanel bp)
 	{

@@ -64,7 +64,9 @@ public static class JMFRelay
 	public static void FireOnChangeRemainPenguinForDisplay(int remain) { OnChangeRemainPenguinForDisplay?.Invoke(remain); }
 	public static void FireOnChangeRemainShadeForDisplay() { OnChangeRemainShadeForDisplay?.Invoke(); }
 	public static void FireOnChangeRemainFairy() { OnChangeRemainFairy?.Invoke(); }
+	public static void FireOnChangeRemainHoney() { OnChangeRemainHoney?.Invoke(); }
 
+	public static void onChangeRemainCage(int remain) { OnChangeRemainCage?.Invoke(remain); }
 	public static void onChangeRemainSnow(int remain) { OnChangeRemainSnow?.Invoke(remain); }
 	public static void onChangeRemainSpiralSnow(int remain) { OnChangeRemainSpiralSnow?.Invoke(remain); }
 	public static void onChangeRemainBlueberryPudding(int remain) { OnChangeRemainBlueberryPudding?.Invoke(remain); }

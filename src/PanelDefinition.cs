@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -57,5 +58,20 @@ public abstract class PanelDefinition : MonoBehaviour
 	public virtual object ConvertToPanelInfo(string info)
 	{
 		return null;
+	}
+
+	/// <summary>
+	/// A hit took a layer off bp (destroyed: its last), before the cell turns basic.
+	/// </summary>
+	public virtual void OnHit(BoardPanel bp, bool destroyed)
+	{
+	}
+
+	/// <summary>
+	/// The cells of the board with a panel of type T.
+	/// </summary>
+	protected static int CountOnBoard<T>() where T : PanelDefinition
+	{
+		return JMFUtils.GM == null ? 0 : JMFUtils.GM.Boards.Count(bd => bd.PND is T);
 	}
 }

@@ -6,5 +6,11 @@ public class PayDirtPanel : DirtPanel
 	/// <summary>
 	/// How many are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<PayDirtPanel>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed)
+			GM.IncreaseGold(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
 }

@@ -6,7 +6,13 @@ public class SnowPanel : PanelDefinition
 	/// <summary>
 	/// How many are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<SnowPanel>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed)
+			MissionCollectManager.ins.AnimateSnowCollectMission(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
 
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;

@@ -7,7 +7,13 @@ public class StarFruitTreePanel : PanelDefinition
 	/// <summary>
 	/// How many are left on the board.
 	/// </summary>
-	public static int TotalCount { get; set; }
+	public static int TotalCount { get { return CountOnBoard<StarFruitTreePanel>(); } }
+
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed)
+			GM.IncreaseStarFruitTree(bp, bp[BoardPanel.TYPE.DEFAULT]);
+	}
 
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;

@@ -9,4 +9,14 @@ public abstract class TreasurePiece : PieceDefinition
 	/// Whether another one may come onto the board: collected plus on board still below the goal.
 	/// </summary>
 	public abstract bool CanSpawn();
+
+	public override PieceDefinition GetSpawnableDefinition(Point pt)
+	{
+		return IsChanceOfSpawn() ? this : null;
+	}
+
+	public override bool IsChanceOfSpawn()
+	{
+		return CanSpawn();
+	}
 }
