@@ -16,7 +16,7 @@ public class ObstacleTests
 	/// </summary>
 	static GameRun Play(int n)
 	{
-		GameRun run = new GameRun("Play " + n);
+		GameRun run = last = new GameRun("Play " + n);
 		foreach(Board bd in GM.Boards)
 			if(bd.PD is NormalPiece) Paint(bd.X, bd.Y, (bd.X + 2 * bd.Y) % 4);
 		Paint(0, 8, 5);
@@ -46,7 +46,17 @@ public class ObstacleTests
 		run.Do("wait 1");
 	}
 
-	static bool Won { get { return GM.IsClearedLevel(GM.CurrentLevel) && GM.State != JMF_GAMESTATE.PLAY; } }
+	static GameRun last;
+
+	/// <summary>The level's goals are met and play has moved on to the bonus, with nothing thrown.</summary>
+	static bool Won
+	{
+		get
+		{
+			Assert.DoesNotContain("Exception", last.Log.ToString());
+			return GM.IsClearedLevel(GM.CurrentLevel) && GM.State != JMF_GAMESTATE.PLAY;
+		}
+	}
 
 	[Fact]
 	public void MatchesOverTheUnderlayClearItAndWin()
@@ -93,7 +103,11 @@ public class ObstacleTests
 	{
 		foreach(int level in new[] { 15, 16 }) {
 			GameRun run = Play(level);
-			Hit(run, 3, 1, 4, 1, 3, 0, 4, 0);
+			MatchRow(run, 0, 1);
+			MatchRow(run, 0, 0);
+			MatchRow(run, 5, 1);
+			Assert.True(GM[3, 1].PND is CakePanel);
+			MatchRow(run, 5, 0);
 			Assert.True(GM[3, 1].PND is BasicPanel && GM[4, 0].PND is BasicPanel);
 			Assert.True(Won);
 		}
@@ -220,5 +234,72 @@ public class ObstacleTests
 		Hit(run, 3, 0);
 		Assert.Equal("2", count.text);
 		Assert.Matches(@"text Count: 2\r?\n", run.Do("show"));
+	}
+
+	[Fact]
+	public void EachHitTakesOneLayerAndOnlyTheLastClearsTheCell()
+	{
+		GameRun run = Play(12);
+		Hit(run, 3, 0);
+		Assert.True(GM[3, 0].PND is SnowPanel);
+		Assert.Equal(0, GM[3, 0].Panel.Durability);
+		Hit(run, 3, 0);
+		Assert.True(GM[3, 0].PND is BasicPanel && GM[3, 0].IsFilled);
+		Assert.Equal(2, SnowPanel.TotalCount);
+
+		run = Play(32);
+		Hit(run, 3, 0);
+		Assert.Equal(1, GM[3, 0].Piece.Durability);
+		Assert.Equal(2, BlueberryPuddingPiece.TotalCount);
+		Hit(run, 3, 0);
+		Assert.Equal(1, BlueberryPuddingPiece.TotalCount);
+		Assert.Equal(1, GM.BlueberryPuddingCollectCount);
+	}
+
+	[Fact]
+	public void ACakeExplodesOnlyWhenAllFourQuartersAreWornAndTheBlastHitsTheBoard()
+	{
+		GameRun run = Play(15);
+		Hit(run, 3, 1, 4, 1, 3, 0);
+		Hit(run, 3, 1);
+		Assert.All(new[] { GM[3, 1], GM[4, 1], GM[3, 0] }, bd => Assert.True(bd.PND is CakePanel && bd.Panel.Durability == 0));
+		Assert.Equal(1, CakePanel.TotalCount);
+		var record = Data.DataContainer<Data.Root>.Data.gameData.record;
+		int fruits = record.CollectedFruitsCount;
+		MatchRow(run, 5, 0);
+		Assert.Equal(0, CakePanel.TotalCount);
+		Assert.True(GM[4, 0].PND is BasicPanel && GM[3, 1].PND is BasicPanel);
+		Assert.True(record.CollectedFruitsCount - fruits > 40);
+	}
+
+	[Fact]
+	public void CreatorsLetOutTheirKindsUpToTheQuotaAndOtherColumnsOnlyPlainPieces()
+	{
+		GameRun run = Play(10);
+		Hit(run, 0, 8);
+		Assert.True(GM[0, 8].PD is NormalPiece);
+		Hit(run, 4, 7);
+		Assert.True(GM[4, 7].PD is IcePopPiece);
+		Hit(run, 4, 6);
+		Assert.True(GM[4, 6].PD is IcePopPiece && GM[4, 7].PD is NormalPiece);
+		Assert.Equal(2, Block.TotalCount_Sinker1);
+	}
+
+	[Fact]
+	public void GoalsCountWhatIsLeftOrCollectedOnTheBoard()
+	{
+		GameRun run = Play(105);
+		Hit(run, 4, 0);
+		Assert.Equal(0, GM.GoldCollectCount);
+		Hit(run, 3, 0);
+		Assert.Equal(1, PayDirtPanel.TotalCount);
+		Assert.False(GM.IsClearedLevel(GM.CurrentLevel));
+		Hit(run, 5, 0);
+		Assert.True(Won);
+
+		Play(16);
+		Assert.Equal(1, FruitsPizzaPanel.TotalCount);
+		Assert.Equal(0, CakePanel.TotalCount);
+		Assert.False(GM.IsClearedLevel(GM.CurrentLevel));
 	}
 }
