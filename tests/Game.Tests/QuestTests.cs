@@ -94,17 +94,16 @@ public class QuestTests
 		Assert.Equal(302, Root.gameData.record.CollectedFruitsCount);
 		Assert.Equal(STATE.ACHIEVED, Q("Collect300Fruits").State);
 
-		Root.themes[0].levels[19].isCollectSinkerGame = Root.themes[0].levels[20].isCollectSinkerGame = true;
-		Win(20);
+		// Level 10 is theme 1's one treasure level.
 		Assert.Equal(STATE.TRACKING, Q("CollectAllDessertInEp1").State);
-		Win(21);
+		Win(10);
 		Assert.Equal(STATE.ACHIEVED, Q("CollectAllDessertInEp1").State);
 
 		ToWorld(run);
 		Assert.Equal(QuestManager.Quests.Count, Items.Length);
 		Assert.All(Items, i => Assert.Matches(@"^\d+/\d+$", i.progressText.text));
-		Assert.Equal("57/100", Items.Single(i => i.desc.text == "Collect 100 Stars").progressText.text);
-		Assert.Equal("2/2", Items.Single(i => i.desc.text.StartsWith("Complete All Dessert")).progressText.text);
+		Assert.Equal("51/100", Items.Single(i => i.desc.text == "Collect 100 Stars").progressText.text);
+		Assert.Equal("1/1", Items.Single(i => i.desc.text.StartsWith("Complete All Dessert")).progressText.text);
 	}
 
 	[Fact]
@@ -160,6 +159,6 @@ public class QuestTests
 		Assert.Equal("50/50", new Collect50Stars().GetProgress());
 		Assert.Equal("60/100", new Collect100Stars().GetProgress());
 		Assert.Equal("300/300", new Collect300Fruits().GetProgress());
-		Assert.Equal("0/0", new FillAllHoneyInEp2().GetProgress());
+		Assert.Equal("0/1", new FillAllHoneyInEp2().GetProgress());
 	}
 }
