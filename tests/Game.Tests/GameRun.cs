@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using PriveLio;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,19 @@ public sealed class GameRun
 		if(before != null) before();
 		Started = Player.Start(start);
 		return this;
+	}
+
+	/// <summary>A swipe the board offers: a move that makes a match.</summary>
+	public static string AnySwipe()
+	{
+		KeyValuePair<Board, List<Board>> s = JMFUtils.GM.GetSuggestablePieces().First();
+		return "swipe " + s.Key.X + " " + s.Key.Y + " " + s.Value[0].X + " " + s.Value[0].Y;
+	}
+
+	/// <summary>Makes matching moves until a popup shows (the level ends).</summary>
+	public void PlayUntilPopup()
+	{
+		for(int i = 0; i < 40 && Scene.Popups.Length == 0; i++) Do(AnySwipe());
 	}
 
 	/// <summary>Runs the commands in order and returns the last answer.</summary>

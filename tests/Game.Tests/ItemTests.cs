@@ -24,19 +24,6 @@ public class ItemTests
 		return run;
 	}
 
-	/// <summary>A swipe the board offers: a move that makes a match.</summary>
-	static string AnySwipe()
-	{
-		KeyValuePair<Board, List<Board>> s = GM.GetSuggestablePieces().First();
-		return "swipe " + s.Key.X + " " + s.Key.Y + " " + s.Value[0].X + " " + s.Value[0].Y;
-	}
-
-	/// <summary>Makes matching moves until a popup shows (the level ends).</summary>
-	static void PlayUntilPopup(GameRun run)
-	{
-		for(int i = 0; i < 40 && Popups.Length == 0; i++) run.Do(AnySwipe());
-	}
-
 	static Board CellOfColor(int color, int notX = -1)
 	{
 		return GM.Boards.First(b => b.IsFilled && b.PD is NormalPiece && b.ColorIndex == color && b.X != notX);
@@ -63,7 +50,7 @@ public class ItemTests
 		GameRun run = new GameRun("Play 24").Restart("Play 1");
 		Wallet.Gain("bomb", 1);
 		Wallet.Gain("rainbow", 1);
-		PlayUntilPopup(run);
+		run.PlayUntilPopup();
 		run.Do("wait 30", "click OnClickReplay");
 		Assert.Equal(new[] { "PlayReadyPopup" }, Popups);
 
@@ -118,7 +105,7 @@ public class ItemTests
 		run.Do("click OnClickHammer on");
 		Assert.Equal(new[] { "BuyPopup" }, Popups);
 		Assert.Equal(JMF_GAMESTATE.PAUSE, GM.State);
-		run.Do(AnySwipe());
+		run.Do(GameRun.AnySwipe());
 		Assert.Equal(20, Left);
 		run.Do("click OnClickClose");
 		Assert.Equal(JMF_GAMESTATE.PLAY, GM.State);
@@ -146,7 +133,7 @@ public class ItemTests
 	public void ContinueForCoinsGivesFiveMovesTooFewOpensStoreAndVideoContinuesFree()
 	{
 		GameRun run = Start("Play 9", ("coin", 80));
-		run.Do(AnySwipe());
+		run.Do(GameRun.AnySwipe());
 		Assert.Equal(new[] { "ContinuePopup" }, Popups);
 		Assert.Contains("requireCoin: 50", run.Do("show"));
 		run.Do("click OnClickContinue");
@@ -155,7 +142,7 @@ public class ItemTests
 		Assert.Equal(5, Left);
 		Assert.Equal(JMF_GAMESTATE.PLAY, GM.State);
 
-		PlayUntilPopup(run);
+		run.PlayUntilPopup();
 		run.Do("click OnClickContinue");
 		Assert.Equal(new[] { "StorePopup", "ContinuePopup" }, Popups);
 		Assert.True(UnityEngine.Object.FindObjectOfType<ContinuePopupHandler>().VisibleRewardBtn.activeSelf);
@@ -222,7 +209,7 @@ public class ItemTests
 		run.Restart("Play 1");
 		Assert.True(TutorialOverlayHandler.IsActive());
 		Assert.Contains("Swap two fruits", run.Do("show"));
-		run.Do(AnySwipe());
+		run.Do(GameRun.AnySwipe());
 		Assert.False(TutorialOverlayHandler.IsActive());
 	}
 
@@ -260,12 +247,12 @@ public class ItemTests
 	{
 		GameRun run = Start("Play 9", ("coin", 185));
 		foreach(int cost in new[] { 50, 60, 75 }) {
-			PlayUntilPopup(run);
+			run.PlayUntilPopup();
 			Assert.Contains("requireCoin: " + cost, run.Do("show"));
 			run.Do("click OnClickContinue");
 		}
 		Assert.Equal(0, Wallet.GetItemCount("coin"));
-		PlayUntilPopup(run);
+		run.PlayUntilPopup();
 		Assert.Equal(new[] { "FailPopup" }, Popups);
 	}
 

@@ -20,12 +20,15 @@ public class QuestTests
 		level.SaveContext();
 	}
 
-	/// <summary>From the title, opens level n in the Play scene; a win is then GameManager.EndGame's game over.</summary>
+	/// <summary>From the title, opens level n in the Play scene and, where asked, plays it to its win.</summary>
 	static void Play(GameRun run, int n, bool win = true)
 	{
 		Scene.ChangeUnityScene("Play", "PlayScene", Root.GetLevelFromIndex(n - 1), "Loading");
 		run.Player.Settle();
-		if(win) JMFRelay.FireOnGameOver(true, 3, 1000);
+		if(!win) return;
+		run.PlayUntilPopup();
+		run.Do("wait 30");
+		Assert.True(Root.GetLevelFromIndex(n - 1).record.Cleared);
 	}
 
 	static void Stars(int from, int to)
