@@ -75,10 +75,12 @@ public static class PlayScenes
 			offer.bubbleMaterials = Materials();
 			SceneRegistry.Make<TutorialOverlayHandler>("TutorialOverlay");
 
-			SceneRegistry.Make<RibbonPopupHandler>("RibbonPopup", null, false).missionItem = Missions();
-			SceneRegistry.Make<FailPopupHandler>("FailPopup", null, false).missionItem = Missions();
+			RibbonPopupHandler ribbon = SceneRegistry.Make<RibbonPopupHandler>("RibbonPopup", null, false);
+			ribbon.missionItem = Missions(ribbon.transform);
+			FailPopupHandler fail = SceneRegistry.Make<FailPopupHandler>("FailPopup", null, false);
+			fail.missionItem = Missions(fail.transform);
 			PlayReadyPopupHandler ready = SceneRegistry.Make<PlayReadyPopupHandler>("PlayReadyPopup", null, false);
-			ready.missionItem = Missions();
+			ready.missionItem = Missions(ready.transform);
 			ready.boosters = Boosters(ready.transform);
 			SceneRegistry.Make<ClearPopupHandler>("ClearPopup", null, false);
 			SceneRegistry.Make<ContinuePopupHandler>("ContinuePopup", null, false);
@@ -105,9 +107,9 @@ public static class PlayScenes
 	}
 
 	/// <summary>A popup's goal list: four goals, each with its check mark.</summary>
-	public static MissionItem Missions()
+	public static MissionItem Missions(Transform popup = null)
 	{
-		MissionItem m = new GameObject("missionItem").AddComponent<MissionItem>();
+		MissionItem m = SceneRegistry.Make<MissionItem>("missionItem", popup);
 		m.missions = Array.ConvertAll(Kids<Transform>(m.transform, "mission", 4), t => {
 			SceneRegistry.Make<tk2dSprite>("Check", t);
 			return t.gameObject;

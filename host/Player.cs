@@ -19,6 +19,7 @@ public class Player
 	public string Start(string start)
 	{
 		SceneRegistry.RegisterAll();
+		before = new GameObject[0];
 		string[] words = start.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string name = words.Length > 0 ? words[0] : "Main";
 		switch(name) {
@@ -34,8 +35,7 @@ public class Player
 			UnityEngine.SceneManagement.SceneManager.LoadScene(name);
 			break;
 		}
-		Settle();
-		return "started " + name;
+		return "started " + name + Settle();
 	}
 
 	/// <summary>Runs one command line and returns what it answers.</summary>
@@ -44,6 +44,7 @@ public class Player
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if(w.Length == 0) return "";
 		string answer;
+		before = Scene.Popups;
 		try {
 			switch(w[0]) {
 			case "click": answer = Click(w[1], w.Length > 2 ? w[2] : null); break;
@@ -60,17 +61,37 @@ public class Player
 		} catch(Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
 			answer = "usage: " + line;
 		}
-		Settle();
-		return answer;
+		return answer + Settle();
 	}
 
-	/// <summary>Runs frames until no tween is running, at most a few seconds of game time.</summary>
-	public void Settle()
+	GameObject[] before;
+	readonly Dictionary<GameObject, string> seen = new Dictionary<GameObject, string>();
+
+	/// <summary>
+	/// Runs frames until no tween is running, at most a few seconds of game time; returns the
+	/// popups that came and went meanwhile, with the texts they showed.
+	/// </summary>
+	public string Settle()
 	{
 		float end = Time.time + SettleSeconds;
-		EngineHost.Step();
-		while(Time.time < end && !EngineHost.QuitRequested && Busy())
+		seen.Clear();
+		do {
 			EngineHost.Step();
+			foreach(GameObject p in Scene.Popups)
+				if(Array.IndexOf(before, p) < 0 && !seen.ContainsKey(p)) seen[p] = string.Join("; ", Texts(p));
+		} while(Time.time < end && !EngineHost.QuitRequested && Busy());
+		StringBuilder sb = new StringBuilder();
+		foreach(KeyValuePair<GameObject, string> p in seen)
+			if(Array.IndexOf(Scene.Popups, p.Key) < 0) sb.Append("\n" + p.Key.name + " came and went: " + p.Value);
+		return sb.ToString();
+	}
+
+	static List<string> Texts(GameObject root)
+	{
+		List<string> texts = new List<string>();
+		foreach(tk2dTextMesh t in root.GetComponentsInChildren<tk2dTextMesh>(false))
+			if(!string.IsNullOrEmpty(t.text)) texts.Add(t.name + ": " + t.text);
+		return texts;
 	}
 
 	bool Busy()
@@ -125,6 +146,9 @@ public class Player
 				string panel = bd.PND != null && !(bd.PND is BasicPanel) ? bd.PND.GetType().Name : null;
 				if(piece != null || panel != null)
 					sb.AppendLine("cell " + x + " " + y + ": " + (piece ?? "-") + " / " + (panel ?? "-"));
+				// A piece that keeps pulsing once the board has settled is the hint.
+				if(gm.State == JMF_GAMESTATE.PLAY && bd.IsFilled && DG.Tweening.DOTween.IsTweening(bd.Piece.GO.transform))
+					sb.AppendLine("hint: " + x + " " + y);
 			}
 		}
 	}
@@ -191,6 +215,8 @@ public class Player
 			foreach(AudioSource a in go.GetComponents<AudioSource>())
 				if(a.isPlaying && a.loop && a.clip != null) music.Add(a.clip.name);
 			foreach(tk2dTextMesh t in go.GetComponents<tk2dTextMesh>())
+				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
+			foreach(TMPro.TextMeshPro t in go.GetComponents<TMPro.TextMeshPro>())
 				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
 		}
 		sb.AppendLine("music: " + (music.Count > 0 ? string.Join(", ", music) : "-"));

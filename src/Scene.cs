@@ -60,7 +60,7 @@ namespace PriveLio
 		public static void ChangeUnityScene(string unityScene, string handlerName, object param, string loadingName)
 		{
 			if( !EngineHost.HasScene( unityScene ) ) {
-				Debug.Log("Scene: " + unityScene + " is not in this build (asked for " + handlerName + " with " + param + ")");
+				Debug.Log("Scene: " + unityScene + " is not in this build (asked for " + handlerName + " with " + (param is object[] list ? string.Join(", ", list) : param) + ")");
 				return;
 			}
 			if( current != null ) {
