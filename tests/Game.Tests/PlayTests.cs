@@ -65,7 +65,7 @@ public class PlayTests
 	[Fact]
 	public void WithNoMoveTheBoardShufflesAndAnIdleWaitShowsAHint()
 	{
-		GameRun run = new GameRun("Play 10");
+		GameRun run = new GameRun("Play 17");
 		Lay("", 0, 1, 2, 5);
 		Assert.Null(FindSwipe((colour, length, y) => 1, 0));
 		run.Do("wait 2");
@@ -145,7 +145,7 @@ public class PlayTests
 		Assert.Equal("PlayScene", Scene.CurrentScene().name);
 	}
 
-	// The rules the jobs rest on. Boards are laid on level 10 (goals: colours 3 and 4), on a
+	// The rules the jobs rest on. Boards are laid on level 17 (goals: colours 3 and 4), on a
 	// background of colours (x + y) % 4, which holds no run and no move; shapes use colour 5.
 
 	[Theory]
@@ -157,13 +157,13 @@ public class PlayTests
 	[InlineData("24:5 34:5 54:5 64:5 45:5", "swipe 4 5 4 4", "SpecialFive", 4)]
 	public void MatchShapesMakeTheirPiece(string cells, string swipe, string made, int at)
 	{
-		GameRun run = new GameRun("Play 10");
+		GameRun run = new GameRun("Play 17");
 		Lay(cells);
 		run.Do("wait 0.1");
 		string[] w = swipe.Split(' ');
 		string[] shape = cells.Split(' ').Select(c => c.Substring(0, 2)).Where(c => c != w[1] + w[2]).Append(w[3] + w[4]).OrderBy(c => c).ToArray();
 		Assert.Equal(shape, Emptied(run, swipe));
-		Assert.Contains("moves: 29", run.Do("show"));
+		Assert.Contains("moves: 24", run.Do("show"));
 		// The special is made where the swiped piece landed, and falls into the gap below it.
 		Board[] specials = GM.Boards.Where(bd => !(bd.PD is NormalPiece)).ToArray();
 		if(made == null) {
@@ -190,7 +190,7 @@ public class PlayTests
 	[InlineData("44:R0 54:R0", "all")]
 	public void TwoSwappedPiecesDoTheirCombination(string cells, string shape)
 	{
-		GameRun run = new GameRun("Play 10");
+		GameRun run = new GameRun("Play 17");
 		Lay(cells);
 		run.Do("wait 0.1");
 		int[,] colours = Colours();
@@ -204,15 +204,15 @@ public class PlayTests
 		};
 		string[] want = GM.Boards.Where(bd => hit(bd.X, bd.Y)).Select(bd => bd.X + "" + bd.Y).OrderBy(c => c).ToArray();
 		Assert.Equal(want, Emptied(run, "swipe 4 4 5 4"));
-		Assert.Contains("moves: 29", run.Do("show"));
+		Assert.Contains("moves: 24", run.Do("show"));
 		// The board comes back to rest and takes the next swipe.
-		Assert.Contains("moves: 28", run.Do(FindSwipe((colour, length, y) => 1, 0), "show"));
+		Assert.Contains("moves: 23", run.Do(FindSwipe((colour, length, y) => 1, 0), "show"));
 	}
 
 	[Fact]
 	public void PiecesFallAcrossAHoleAndACascadeScoresAtTheNextCombo()
 	{
-		GameRun run = new GameRun("Play 10");
+		GameRun run = new GameRun("Play 17");
 		Lay("34:5 54:5 43:5 44:4 45:4 47:4");
 		GM[4, 6].ResetPanel(GM.GetPanelType<EmptyPanel>(), 0);
 		GM[4, 6].RemovePiece();
@@ -233,13 +233,13 @@ public class PlayTests
 	[Fact]
 	public void ALevelMayStartWithALinePieceThatAMatchSetsOff()
 	{
-		GameRun run = new GameRun("Play 10");
+		GameRun run = new GameRun("Play 17");
 		// Data cells count from (0,8) row by row: 40 is (4,4). A line piece there, of colour 2
 		// with the 2s at (3,4) and (5,5).
 		Data.Level level = GM.CurrentLevel;
 		level.pieces[40] = 1;
 		foreach(int i in new[] { 39, 40, 32 }) level.colors[i] = 3;
-		run.Player.Start("Play 10");
+		run.Player.Start("Play 17");
 		Assert.Contains("cell 4 4: HorizontalPiece", run.Do("show"));
 		Assert.Equal("h_green", GM[4, 4].Piece.GO.GetComponent<Block>().image.spriteName);
 		string[] emptied = Emptied(run, "swipe 5 5 5 4");
