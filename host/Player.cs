@@ -223,6 +223,8 @@ public class Player
 				if(a.isPlaying && a.loop && a.clip != null) music.Add(a.clip.name);
 			foreach(tk2dTextMesh t in go.GetComponents<tk2dTextMesh>())
 				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
+			foreach(Animator a in go.GetComponents<Animator>())
+				if(a.State != null) texts.Add(go.name + " plays " + a.State);
 			foreach(TMPro.TextMeshPro t in go.GetComponents<TMPro.TextMeshPro>())
 				if(!string.IsNullOrEmpty(t.text)) texts.Add(go.name + ": " + t.text);
 		}

@@ -94,6 +94,7 @@ public class PlayTests
 		Assert.True(level.record.Cleared);
 		Assert.Equal(GM.Score, level.record.Score);
 		Assert.Equal(level.scoreToReach.Count(s => GM.Score >= s), level.record.Grade);
+		Assert.Contains("plays " + level.record.Grade + "star", screen);
 		run.Do("click OnClickLevel");
 		AssertAskedForWorld(run, "MOVE, 0");
 
