@@ -10,8 +10,11 @@ public static class PlayScenes
 	public static void Register()
 	{
 		foreach(string name in new[] { "Panel", "Conveyor", "Blocker" })
-			Prefab<Panel>(name);
-		Prefab<Block>("Piece", go => { go.AddComponent<PieceTracker>(); go.AddComponent<SpriteRenderer>(); });
+			Prefab<Panel>(name, name == "Conveyor" ? go => go.AddComponent<Conveyor>() : null);
+		Prefab<Block>("Piece", go => { go.AddComponent<PieceTracker>(); go.AddComponent<SpriteRenderer>(); go.AddComponent<Frog>(); });
+		Prefab<Yeti>("Yeti", go => go.GetComponent<Yeti>().progress = SceneRegistry.Make<tk2dProgress>("progress", go.transform).gameObject);
+		Prefab<YetiAttackBall>("YetiAttackBall", go => go.GetComponent<YetiAttackBall>()._spriteCollection = Kids<tk2dSpriteCollectionData>(go.transform, "collection", 2));
+		Prefab<Transform>("WaterDrop");
 		Prefab<BlockPoint>("BlockPoint");
 		Prefab<BlockCrash>("BlockCrash");
 		Prefab<ColorBlockCrash>("ColorBlockCrash");
@@ -24,8 +27,8 @@ public static class PlayScenes
 				"Effect_Prefabs/BoosterFull", "Effect_Prefabs/BoosterArrive", "Effect_Prefabs/BoosterGain" })
 			Prefab<ParticlePlayer>(name, go => go.GetComponent<ParticlePlayer>().subParticleSystems = Kids<ParticleSystem>(go.transform, "sub", 1));
 		foreach(string color in Enum.GetNames(typeof(COLOR_TYPE))) {
-			Prefab<Transform>("Effect_Prefabs/BoosterBallLarge_" + color.ToLower(), go => Kids<Transform>(go.transform, "bubble", 1));
-			Prefab<Transform>("Effect_Prefabs/BoosterBallSmall_" + color.ToLower(), go => Kids<SpriteRenderer>(go.transform, "CenterBall", 1));
+			Prefab<Transform>("Effect_Prefabs/BoosterBallLarge_" + color.ToLower(), go => SceneRegistry.Make<Transform>("bubble", go.transform));
+			Prefab<Transform>("Effect_Prefabs/BoosterBallSmall_" + color.ToLower(), go => SceneRegistry.Make<SpriteRenderer>("CenterBall", go.transform));
 		}
 		Prefab<WordEffect>("WordEffect");
 		Prefab<tk2dSprite>("GainedMissionItem2");

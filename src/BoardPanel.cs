@@ -111,6 +111,7 @@ public class BoardPanel
 	public void Destroy(bool isByMatch, bool force, int color, Action<bool> onComplete)
 	{
 		bool destroyed = false;
+		PND.OnHit(this);
 		if (force || (IsDestroyable() && (color < 0 || !(PND is ColorBlockPanel) || color == ColorIndex))) {
 			int score = PND.destroyScore;
 			Durability--;

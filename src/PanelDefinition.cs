@@ -52,6 +52,13 @@ public abstract class PanelDefinition : MonoBehaviour
 	public abstract bool IsDestroyablePiece(BoardPanel bp);
 
 	/// <summary>
+	/// A hit reaches the panel, before it takes any layer off.
+	/// </summary>
+	public virtual void OnHit(BoardPanel bp)
+	{
+	}
+
+	/// <summary>
 	/// Turns the level's panel info text for a cell into the object the panel keeps.
 	/// </summary>
 	public virtual object ConvertToPanelInfo(string info)

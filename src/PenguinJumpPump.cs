@@ -53,6 +53,7 @@ public class PenguinJumpPump : GamePump
 
 				if (top == null) {
 					bd.Piece.Remove ();
+					GM.EscapedPenguin = true;
 					NeedReplayPump	= true;
 					BMSoundHelper.Play ("mouse_runaway", false);
 				}

@@ -5,13 +5,18 @@
 public class SnowmanPanel : PanelDefinition
 {
 	/// <summary>
-	/// Snowmen destroyed since the last spread turn.
+	/// Hits on snowmen since the last spread turn.
 	/// </summary>
 	public static int DestroyedCount { get; set; }
 
 	public static void ResetDestroyedCount()
 	{
 		DestroyedCount = 0;
+	}
+
+	public override void OnHit(BoardPanel bp)
+	{
+		DestroyedCount++;
 	}
 
 	public override bool IsSolid(BoardPanel bp) => true;

@@ -36,8 +36,13 @@ public class WellPump : GamePump
 		
 		var	createCount = GM.CurrentLevel.blockSpreaderCount;
 		
+		// A well with nothing to throw is done too, or idle would come back here every frame.
 		if (createCount <= 0)
+		{
+			foreach (var bd in GM.Boards)
+				bd.IsNeedWaterDropCreateCheck = false;
 			return GM.specialOfferpump;
+		}
 
 		foreach (var bd in GM.Boards)
 		{
@@ -92,6 +97,9 @@ public class WellPump : GamePump
 						return --createCount > 0;
 					});
 			}
+
+			if (targetBoards.Count == 0)
+				bdWell.IsNeedWaterDropCreateCheck = false;
 
 			for (var j = 0; j < targetBoards.Count; j++)
 			{
