@@ -7,10 +7,11 @@ using System;
 public class CreatorPanel : PanelDefinition
 {
 	/// <summary>
-	/// The piece types that come only out of a creator of their kind.
+	/// The piece types that come only out of a creator of their kind (time bombs also come with
+	/// the refill where the level's moveBomb settings let them).
 	/// </summary>
 	static readonly Type[] createdOnly = {
-		typeof(TimeBombPiece), typeof(SpiralSnowPiece), typeof(TreasurePiece), typeof(ChestKeyPiece), typeof(RaspberryMacaroonPiece)
+		typeof(SpiralSnowPiece), typeof(TreasurePiece), typeof(ChestKeyPiece), typeof(RaspberryMacaroonPiece)
 	};
 
 	/// <summary>
