@@ -67,6 +67,7 @@ public static class JMFRelay
 	public static void FireOnChangeRemainHoney() { OnChangeRemainHoney?.Invoke(); }
 
 	public static void onChangeRemainCage(int remain) { OnChangeRemainCage?.Invoke(remain); }
+	public static void onChangeRemainSnowman(int remain) { OnChangeRemainSnowman?.Invoke(remain); }
 	public static void onChangeRemainSnow(int remain) { OnChangeRemainSnow?.Invoke(remain); }
 	public static void onChangeRemainSpiralSnow(int remain) { OnChangeRemainSpiralSnow?.Invoke(remain); }
 	public static void onChangeRemainBlueberryPudding(int remain) { OnChangeRemainBlueberryPudding?.Invoke(remain); }

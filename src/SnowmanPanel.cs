@@ -19,6 +19,12 @@ public class SnowmanPanel : PanelDefinition
 		DestroyedCount++;
 	}
 
+	public override void OnHit(BoardPanel bp, bool destroyed)
+	{
+		if (destroyed)
+			MissionCollectManager.ins.AnimatePanelCollectMission(bp, bp[BoardPanel.TYPE.DEFAULT], "Snowman", () => JMFRelay.onChangeRemainSnowman(Panel.TotalCount_Increaser));
+	}
+
 	public override bool IsSolid(BoardPanel bp) => true;
 	public override bool IsFallable(BoardPanel bp) => false;
 	public override bool IsFillable(BoardPanel bp) => false;
