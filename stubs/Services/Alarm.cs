@@ -21,11 +21,6 @@ public static class Alarm
 		Console.Error.WriteLine("Alarm.Register " + id + " " + when.ToString("yyyy-MM-dd HH:mm:ss") + " " + text);
 	}
 
-	public static void Unregister(string id)
-	{
-		s_Registered.Remove(id);
-	}
-
 	public static void AllUnregister()
 	{
 		s_Registered.Clear();

@@ -49,7 +49,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name);
 			go.m_ActiveSelf = false;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			for (int i = 1; i < src.m_Components.Count; i++)

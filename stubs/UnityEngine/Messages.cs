@@ -73,24 +73,5 @@ namespace UnityEngine
 			Check(Deliver(go, name, value, hasValue), name, options);
 		}
 
-		internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = go.transform; t != null; t = t.m_Parent) received |= Deliver(t.m_GameObject, name, value, hasValue);
-			Check(received, name, options);
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			Check(BroadcastTree(go, name, value, hasValue), name, options);
-		}
-
-		static bool BroadcastTree(GameObject go, string name, object value, bool hasValue)
-		{
-			bool received = Deliver(go, name, value, hasValue);
-			Transform[] ch = go.transform.m_Children.ToArray();
-			for (int i = 0; i < ch.Length; i++) received |= BroadcastTree(ch[i].m_GameObject, name, value, hasValue);
-			return received;
-		}
 	}
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
@@ -47,12 +46,6 @@ namespace UnityEngine
 		{
 			object v;
 			return s_Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return s_Values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
@@ -62,17 +55,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (s_Values.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			s_Values.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{

@@ -9,10 +9,8 @@ namespace UnityEngine
 
 		public static float time { get { return (float)s_Time; } }
 		public static float unscaledTime { get { return (float)s_Unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return EngineHost.FrameTime * s_TimeScale; } }
-		public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
 
 		internal static void Advance(float step)
