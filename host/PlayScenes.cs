@@ -88,7 +88,7 @@ public static class PlayScenes
 			SceneRegistry.Make<ClearPopupHandler>("ClearPopup", null, false);
 			SceneRegistry.Make<ContinuePopupHandler>("ContinuePopup", null, false);
 			SceneRegistry.Make<BuyPopupHandler>("BuyPopup", null, false);
-			SceneRegistry.Make<StorePopupHandler>("StorePopup", null, false);
+			StorePopup();
 			SceneRegistry.Make<RewardPopupHandler>("RewardPopup", null, false);
 			SceneRegistry.Make<HowToPlayPopupHandler>("HowToPlayPopup", null, false);
 			SceneRegistry.Make<QuitPopupHandler>("QuitPopup", null, false);
@@ -108,6 +108,15 @@ public static class PlayScenes
 			boosters[i].button.AddComponent<BoxCollider>();
 		}
 		return boosters;
+	}
+
+	/// <summary>The coin store popup, closed; its like entry pays coins once.</summary>
+	public static void StorePopup()
+	{
+		StorePopupHandler store = SceneRegistry.Make<StorePopupHandler>("StorePopup", null, false);
+		store.likeItem = SceneRegistry.Make<BankItem>("likeItem", store.transform);
+		store.likeItem.itemKey = "coin";
+		store.likeItem.rewardCount = 50;
 	}
 
 	/// <summary>A popup's goal list: four goals, each with its check mark.</summary>

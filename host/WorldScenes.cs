@@ -73,7 +73,7 @@ public static class WorldScenes
 		SceneRegistry.Make<UpdatePopupHandler>("UpdatePopup", null, false);
 		SceneRegistry.Make<RewardPopupHandler>("RewardPopup", null, false);
 		SceneRegistry.Make<BuyPopupHandler>("BuyPopup", null, false);
-		SceneRegistry.Make<StorePopupHandler>("StorePopup", null, false);
+		PlayScenes.StorePopup();
 		QuestScenes.QuestPopup(null);
 	}
 

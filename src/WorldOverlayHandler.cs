@@ -56,6 +56,7 @@ public class WorldOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 	public void SetDailySpinButton()
 	{
 		dailySpinNoti.SetActive(Director.IsAvailableDailySpin());
+		UpdateCoin();
 	}
 
 	public void SetQuestNotiIcon()

@@ -8,7 +8,7 @@ public class EditorTests
 {
 	static readonly string Full = string.Concat(Enumerable.Repeat("\n#########", 9));
 
-	/// <summary>Level 1 played, then its CallEditScene pressed; the editor as the Play scene holds it.</summary>
+	/// <summary>A level played, then its CallEditScene pressed; the editor as the Play scene holds it.</summary>
 	static LevelEditorSceneHandler EnterEditor(GameRun run)
 	{
 		Assert.Equal("clicked PlaySceneHandler.CallEditScene", run.Do("click CallEditScene"));
@@ -20,7 +20,7 @@ public class EditorTests
 	[Fact]
 	public void CallEditSceneEntersTheEditorWithTheLevelAndMarksTheListedCells()
 	{
-		GameRun run = new GameRun("Play 1");
+		GameRun run = new GameRun("Play 84");
 		Data.Level level = JMFUtils.GM.CurrentLevel;
 		LevelEditorSceneHandler editor = EnterEditor(run);
 		Assert.Same(level, typeof(LevelEditorSceneHandler).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor));
@@ -28,9 +28,11 @@ public class EditorTests
 		LECell[] cells = editor.cellContainer.GetComponentsInChildren<LECell>();
 		Assert.Equal(81, cells.Length);
 
-		LevelEditorSceneHandler.ShowSpecialOfferTargetCells(true, new[] { 2, 3, 8, 8 }.Concat(Enumerable.Repeat(-1, 14)).ToList());
+		LevelEditorSceneHandler.ShowSpecialOfferTargetCells(true, level.specialOfferReceiveCells.ToList());
 		Assert.True(LevelEditorSceneHandler.isShowSelectedCellMap);
-		Assert.Equal(new[] { new Point(2, 3), new Point(8, 8) }, cells.Where(c => c.isSelectedForSpecialOfferPosition).Select(c => c.PT));
+		Assert.Equal(new[] { new Point(4, 4) }, cells.Where(c => c.isSelectedForSpecialOfferPosition).Select(c => c.PT));
+		editor.winningConditions.SetConditionsInspector(level);
+		Assert.Same(level, editor.winningConditions.GetConditionsInspector(level));
 	}
 
 	[Fact]

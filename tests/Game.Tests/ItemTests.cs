@@ -93,6 +93,23 @@ public class ItemTests
 	}
 
 	[Fact]
+	public void TheStoresLikeEntryPaysCoinsOnceAndStaysHiddenAfterARestart()
+	{
+		GameRun run = Start("Play 8", ("coin", 10));
+		run.Do("click OnClickHammer on", "click OnClickBuy", "click OnClickLike");
+		StorePopupHandler store = Object.FindObjectOfType<StorePopupHandler>();
+		Assert.Equal(60, Wallet.GetItemCount("coin"));
+		Assert.Equal("60", store.coinText.text);
+		Assert.False(store.likeItem.gameObject.activeSelf);
+
+		run.Restart("Play 8");
+		run.Do("click OnClickHammer on", "click OnClickBuy", "click OnClickLike");
+		Assert.Equal(new[] { "StorePopup", "BuyPopup" }, Popups);
+		Assert.False(Object.FindObjectOfType<StorePopupHandler>().likeItem.gameObject.activeSelf);
+		Assert.Equal(60, Wallet.GetItemCount("coin"));
+	}
+
+	[Fact]
 	public void HammerBreaksTheTappedPieceAndWithNoneLeftOpensBuyPopupWhilePaused()
 	{
 		GameRun run = Start("Play 8", ("hammer", 1));

@@ -83,6 +83,21 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void WinningWorld7sMoldLevelAchievesNoMoreMold()
+	{
+		GameRun run = new GameRun("Main");
+		Play(run, 151, false);
+		// A line blast along the bottom row takes both snowmen.
+		JMFUtils.GM[4, 0].ResetPiece(JMFUtils.GM.GetPieceType<HorizontalPiece>(), 0);
+		JMFUtils.GM[4, 0].Hit();
+		run.Do("wait 30");
+		Assert.True(Root.GetLevelFromIndex(150).record.Cleared);
+		Assert.Equal("NO MORE MOLD!", Banner);
+		ToWorld(run);
+		Assert.Equal("1/1", Items.Single(i => i.desc.text.StartsWith("Complete All Mold")).progressText.text);
+	}
+
+	[Fact]
 	public void StarFruitAndThemeQuestsAchieveWhenTheirCountsSaySo()
 	{
 		GameRun run = new GameRun("Main");

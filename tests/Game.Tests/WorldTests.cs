@@ -206,6 +206,17 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void ASpinThatLandsOnCoinsShowsTheNewTotalOnTheOverlayAtOnce()
+	{
+		GameRun run = Saved("World01", () => PlayerPrefs.SetString("REWARD_START", Day(-8)));
+		DailySpinPopupHandler spin = UnityEngine.Object.FindObjectOfType<DailySpinPopupHandler>();
+		typeof(DailySpinPopupHandler).GetField("mForceReward", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spin, 7);
+		run.Do("click OnClickSpin", "wait 6");
+		Assert.Equal(15, Wallet.GetItemCount("coin"));
+		Assert.Equal("15", UnityEngine.Object.FindObjectOfType<WorldOverlayHandler>().coinText.text);
+	}
+
+	[Fact]
 	public void TheUpdatePopupShowsOnceForAReturningPlayerAndDaySevenRewardOncePerDay()
 	{
 		GameRun run = Saved("World01", () => PlayerPrefs.SetString("lastPlayed", Day(-3)));
