@@ -79,8 +79,9 @@ public class ChestKeyPiece : PieceDefinition
 
     void OnPlayerMove()
     {
-        // Moves count toward the spawn interval only while keys are below the maximum.
-        if (Block.TotalCount_Opener < JMFUtils.GM.CurrentLevel.openerMaxNumber)
+        // Moves count toward the spawn interval only while keys are below the maximum, which is at
+        // least 1.
+        if (Block.TotalCount_Opener < Mathf.Max(1, JMFUtils.GM.CurrentLevel.openerMaxNumber))
         {
             moveForChestKey++;
         }

@@ -241,10 +241,10 @@ public class GamePiece
 		// it.
 		SetPieceType( _pd );
 
-		// A piece with durability left is built with colour index minus one.
+		// A piece with durability left is built with its own colour index too.
 		if ( durability > 0 )
 		{
-			ChangePiece( _colorIndex - 1, durability, _fallBackTime );
+			ChangePiece( _colorIndex, durability, _fallBackTime );
 		}
 		else
 		{
@@ -627,11 +627,13 @@ public class GamePiece
 	/// </summary>
 	private void Invalidate(GameObject _piece, PieceDefinition _pd)
 	{
+		// GO is already cleared, so a time bomb's fall-back time is read from the old object.
+		int _fallBackTime = _pd is TimeBombPiece ? _piece.GetComponent<Block>().MoveBombFallBackTime : 0;
 		RemovePiece( _piece );
 
 		if ( Durability > 0 )
 		{
-			Reset( _pd, ColorIndex, Durability, FallBackTime );
+			Reset( _pd, ColorIndex, Durability, _fallBackTime );
 		}
 	}
 

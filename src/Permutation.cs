@@ -65,7 +65,7 @@ internal static class Permutation
             Array.Sort(comparerArray, (x, y) => comparer.Compare(items[x], items[y]));
 
             for (int i = 0; i < length; i++)
-                transform[i] = new IntPair(comparerArray[i], i);
+                transform[i] = new IntPair(i, comparerArray[i]);
 
             // Find out all elements that are equal to each other and set next(i) = i
             for (int i = 1; i < length; i++)

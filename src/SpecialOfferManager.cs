@@ -54,12 +54,15 @@ public class SpecialOfferManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts the gauge for the current level; it stops running coroutines first so a bubble from
-    /// the previous level cannot finish against the new setup.
+    /// Restarts the gauge for the current level; it stops running coroutines and the bubble's flight
+    /// first so a bubble from the previous level cannot finish against the new setup, and lets the
+    /// offer pump send again.
     /// </summary>
     public void Init()
     {
         StopAllCoroutines();
+        DOTween.Kill(this);
+        SpecialOfferPump.processing = false;
         // Level codes 0-3 pick horizontal, vertical, bomb and X; any other code falls back to
         // horizontal.
         switch(JMFUtils.GM.CurrentLevel.specialOfferBlock)
@@ -240,7 +243,7 @@ public class SpecialOfferManager : MonoBehaviour
 
         // Timeline: the move runs 0-1.2s, the scale rises to three times from 0.4 to 0.75s, and it
         // shrinks back from 0.95 to 1.2s, so all end together.
-        var seq = DOTween.Sequence();
+        var seq = DOTween.Sequence().SetId(this);
         var tw = DOTween.To(()=>effectObj.gameObject.transform.position, x=>effectObj.gameObject.transform.position = x, targetPos, 1.2f);
         tw.SetEase(Ease.OutSine);
         seq.Insert(0, tw);

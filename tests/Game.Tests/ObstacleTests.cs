@@ -171,6 +171,19 @@ public class ObstacleTests
 		Assert.True(GM[4, 0].PND is LockedChestPanel);
 		Hit(run, 4, 2);
 		Assert.True(GM[4, 0].PND is BasicPanel && GM[4, 0].IsFilled);
+
+		// With a key creator over column 4 and the maximum left at 0, which counts as 1, the move
+		// counts toward the interval and the refill brings a key.
+		run = new GameRun("Play 106", before: () => {
+			Data.Level level = Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(105);
+			level.panels[4] = 46;
+			level.openerEnable = true;
+			level.openerGenerateInterval = 1;
+		});
+		Assert.True(GM[4, 8].PND is CreatorChestKeyPanel);
+		Hit(run, 4, 2);
+		MatchRow(run, 3, 4);
+		Assert.Equal(1, Block.TotalCount_Opener);
 	}
 
 	[Fact]
@@ -253,6 +266,12 @@ public class ObstacleTests
 		Hit(run, 3, 0);
 		Assert.Equal(1, BlueberryPuddingPiece.TotalCount);
 		Assert.Equal(1, GM.BlueberryPuddingCollectCount);
+
+		// A piece with layers left keeps its own colour when it is built and rebuilt.
+		GM[4, 4].ResetPiece(GM.GetPieceType<NormalPiece>(), 0, 2);
+		Hit(run, 4, 4);
+		Assert.Equal(1, GM[4, 4].Piece.Durability);
+		Assert.Equal("NORMAL_" + (COLOR_TYPE)0, GM[4, 4].Piece.GO.name);
 	}
 
 	[Fact]
