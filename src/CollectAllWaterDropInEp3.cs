@@ -56,8 +56,7 @@ public class CollectAllWaterDropInEp3 : Quest
     #endregion
 
     /// <summary>
-    /// Counts cover every normal-block clear level in Ep3, without the index-6 goal filter, e.g.
-    /// "3/5" for 3 cleared of 5.
+    /// Counts cover the same Ep3 levels as the completion check, e.g. "3/5" for 3 cleared of 5.
     /// </summary>
     public string GetProgress()
     {
@@ -122,7 +121,7 @@ public class CollectAllWaterDropInEp3 : Quest
             for (int j = 0; j < ep3.episodes[i].levels.Count; j++)
             {
                 var level = ep3.episodes[i].levels[j];
-                if (level.isClearNormalBlockGame)
+                if (level.isClearNormalBlockGame && level.numToGet.Length > 6 && level.numToGet[6] > 0)
                 {
                     missionCount++;
                 }
@@ -140,7 +139,7 @@ public class CollectAllWaterDropInEp3 : Quest
             for (int j = 0; j < ep3.episodes[i].levels.Count; j++)
             {
                 var level = ep3.episodes[i].levels[j];
-                if (level.isClearNormalBlockGame  && level.record.Cleared)
+                if (level.isClearNormalBlockGame && level.numToGet.Length > 6 && level.numToGet[6] > 0 && level.record.Cleared)
                 {
                     curCleared++;
                 }

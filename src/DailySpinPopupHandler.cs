@@ -453,8 +453,8 @@ public class DailySpinPopupHandler : MonoBehaviour, IPopupWnd {
     void ResetDailySpin() {
         flowerShower.SetActive(false);
         Director.IsSawDailySpinPopup = true;
-        rewardRoot.transform.localScale = Vector3.one;
-        jackpot.transform.localScale = Vector3.one;
+        rewardRoot.transform.localScale = Vector3.zero;
+        jackpot.transform.localScale = Vector3.zero;
         rewardRoot.SetActive(false);
         jackpot.SetActive(false);
         // Must match initialAngleZ, because CoPlay measures from the wheel's current rotation and

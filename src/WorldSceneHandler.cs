@@ -501,7 +501,7 @@ public class WorldSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 		}
 
 		if (Director.currentClearedLevelIndex != -1) {
-			currentLevelForScroll = currentTheme.levels[Director.currentClearedLevelIndex];
+			currentLevelForScroll = currentThemeForScroll.levels[Director.currentClearedLevelIndex];
 		} else {
 			currentLevelForScroll = currentTheme.levels[liveIndex];
 		}
@@ -622,7 +622,8 @@ public class WorldSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         ME.transform.position = fItem.transform.position + new Vector3(0.3f, 0, 0);
 		yield return CoSetStar(fromLevel, moveType);
 
-		if (toTheme == null || moveType.Equals("NONE") || moveType.Equals("MAIN")) {
+		// READY and MOVE after a theme's last level have no next level to walk to.
+		if (toTheme == null || moveType.Equals("NONE") || moveType.Equals("MAIN") || (toLevel == null && (moveType.Equals("READY") || moveType.Equals("MOVE")))) {
 			isMove = false;
 			Scene.Unlock();
 			CharacterBounce();

@@ -178,5 +178,8 @@ public class QuestTests
 		Assert.Equal("60/100", new Collect100Stars().GetProgress());
 		Assert.Equal("300/300", new Collect300Fruits().GetProgress());
 		Assert.Equal("0/1", new FillAllHoneyInEp2().GetProgress());
+		// Only Ep3's waterdrop levels count, as for the quest's completion.
+		Win(Root.themes[2].levels[0].GlobalIndex);
+		Assert.Equal("0/1", new CollectAllWaterDropInEp3().GetProgress());
 	}
 }

@@ -151,6 +151,14 @@ public class WorldTests
 		Assert.Equal("World02", EngineHost.CurrentSceneName);
 		Assert.Contains("marker: at level 26", run.Do("show"));
 		Assert.Equal(new[] { "PlayReadyPopup" }, PopupNames);
+
+		// Won again, the theme's last level has no next one to walk to: the map stays free.
+		run.Do("click OnClickClose");
+		Return(run, 25, "READY");
+		Assert.Empty(Scene.Popups);
+		run.Do("level 25");
+		Assert.Equal(new[] { "PlayReadyPopup" }, PopupNames);
+		Assert.DoesNotContain("Exception", run.Log.ToString());
 	}
 
 	[Fact]
