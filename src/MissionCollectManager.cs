@@ -236,7 +236,7 @@ public class MissionCollectManager : MonoBehaviour {
 		
 		GM.playOverlayHandler.AnimateGainMissionItem( param,
 		                                             () => {
-			JMFRelay.onChangeRemainBlueberryPudding( SpiralSnow.TotalCount );
+			JMFRelay.onChangeRemainBlueberryPudding( BlueberryPuddingPiece.TotalCount );
 		} );
 		
 	}
@@ -259,7 +259,7 @@ public class MissionCollectManager : MonoBehaviour {
 		
 		GM.playOverlayHandler.AnimateGainMissionItem( param,
 		                                             () => {
-			JMFRelay.onChangeRemainRaspberryMacaroon( SpiralSnow.TotalCount );
+			JMFRelay.onChangeRemainRaspberryMacaroon( RaspberryMacaroon.TotalCount );
 		} );
 		
 	}

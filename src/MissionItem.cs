@@ -251,8 +251,8 @@ public class MissionItem : MonoBehaviour {
 	
 	/// <summary>
 	/// Marks each goal of the current level as done or failed, using live counts from JMFUtils.GM.
-	/// Its check order is not identical to ArrangeMission's (the boss comes before the pudding
-	/// goal), so a goal can land in a different slot than it did before play.
+	/// The goals come in ArrangeMission's order; the boss and honey goals, shown there as the
+	/// briefing, take a slot of their own here.
 	/// </summary>
 	public void ArrangeMissionFail()
 	{
@@ -278,6 +278,15 @@ public class MissionItem : MonoBehaviour {
 		if(JMFUtils.GM.CurrentLevel.isEffectAbsorberGame)
 		{
 			bool isCompleted = JMFUtils.GM.SpiralSnowCollectCount >= JMFUtils.GM.CurrentLevel.effectAbsorberTargetCount ? true : false;
+			SetFailMissionInfo("mission_chestunut", isCompleted);
+		}
+		else
+		{
+		}
+		
+		if(JMFUtils.GM.CurrentLevel.isClearBoosterEffectAbsorberGame)
+		{
+			bool isCompleted = BlueberryPuddingPiece.TotalCount <= 0 ? true : false;
 			SetFailMissionInfo("mission_chestunut", isCompleted);
 		}
 		else
@@ -442,15 +451,6 @@ public class MissionItem : MonoBehaviour {
 			// The boss is done once its health reaches zero or below.
 			bool isCompleted = JMFUtils.GM.YetiHealth <= 0 ? true : false;
 			SetFailMissionInfo("mission_boss", isCompleted);
-		}
-		else
-		{
-		}
-
-		if(JMFUtils.GM.CurrentLevel.isClearBoosterEffectAbsorberGame)
-		{
-			bool isCompleted = BlueberryPuddingPiece.TotalCount <= 0 ? true : false;
-			SetFailMissionInfo("mission_chestunut", isCompleted);
 		}
 		else
 		{
@@ -689,8 +689,8 @@ public class MissionItem : MonoBehaviour {
 		if(missionCount >= MAX_COUNT) return;
 		
 		missionIcons[missionCount].spriteName = spriteName;
-		// Resets any scale an earlier use of this slot may have left on the icon.
-		missionIcons[missionCount].gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		// Sets the icon to the given scale, replacing any an earlier use of this slot left on it.
+		missionIcons[missionCount].gameObject.transform.localScale = new Vector3(scale, scale, 1f);
 		missionTexts[missionCount].text = missionText;
 		
 		missionCount++;

@@ -330,8 +330,8 @@ public class MultiMission : MonoBehaviour
 		tk2dTextMesh	countText	= target.transform.Find("Count").GetComponent<tk2dTextMesh>();
 
 		// A count of zero or less hides the count text. Goals with a zero or negative target, and
-		// the -1 used above, therefore show no number.
-		if ( targetCount > 0 )
+		// the -1 used above, therefore show no number; honey always shows its "filled/fillable".
+		if ( targetCount > 0 || isHoneyGame )
 		{
 			countText.gameObject.SetActive(true);
 			

@@ -187,10 +187,9 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 
     void ResetToggleItem()
     {
-        // This assigns the field, not the Equipment property, so no z positions are restored here.
-        // The magic wand toggle is not switched off here either. The mask is hidden explicitly
-        // below.
-        equipment                   = GAME_ITEM.NONE;
+        // The Equipment property lowers every button back to z 0 and switches every toggle off,
+        // the magic wand's too.
+        Equipment                   = GAME_ITEM.NONE;
         hammerItem.IsOn             = false;
         h_boomItem.IsOn             = false;
         v_boomItem.IsOn             = false;
@@ -904,8 +903,8 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
         winningConditionGainLabel.Commit();
         winningConditionGainLabel.transform.localPosition = Vector3.down * 2;
 
-        // 위치
-        Vector3 targetPosition = winningConditionLabel.transform.localPosition;
+        // 위치: the label is the counter's child, so the counter sits at its local origin.
+        Vector3 targetPosition = Vector3.zero;
         targetPosition.y += 0.5f;
 
         float playTime = 2f;
@@ -1100,8 +1099,10 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
         float t3 = UnityEngine.Random.Range (0.9f, 1.1f);
 		seq.Insert (t1 + v, HOTween.To (go.transform, t3, parms) );
 
+		// The shrink starts 0.1 seconds after the flight and ends with it, before the pool takes
+		// the object back.
 		parms = new TweenParms().Prop("localScale", scaleRatio).Ease(EaseType.EaseInQuad);
-		seq.Insert (t1 + v + 0.1f, HOTween.To (go.transform, t3, parms) );
+		seq.Insert (t1 + v + 0.1f, HOTween.To (go.transform, t3 - 0.1f, parms) );
 
 		seq.Play();
 
@@ -1201,24 +1202,24 @@ public class PlayOverlayHandler : MonoBehaviour, IUIOverlay, IHandlerBase
 
 
 		// These flags are the negation of the unlock records, so a false flag means that booster
-		// is unlocked. An unlocked swap, or a special-offer level, picks index 0 to 3.
+		// is unlocked. An unlocked swap, or a special-offer level, picks index 0 to 4.
 		if (bHasSwapBooster == false || JMFUtils.GM.CurrentLevel.isSpecialItemOfferGame == true) {
-			// Random.Range with int bounds excludes the upper bound. For example, (0, 4) yields 0
-			// to 3, so index 4 (swap) is never picked in this branch.
-			result = UnityEngine.Random.Range (0, 4);
+			// Random.Range with int bounds excludes the upper bound. For example, (0, 5) yields 0
+			// to 4, so every unlocked booster up to the newest can be picked.
+			result = UnityEngine.Random.Range (0, 5);
 		} else if (bHasBombBooster == false || JMFUtils.GM.CurrentLevel.isSpecialItemOfferGame == true) {
-			result = UnityEngine.Random.Range (0, 3);
+			result = UnityEngine.Random.Range (0, 4);
 		} else if (bHasVMissileBooster == false) {
-			result = UnityEngine.Random.Range (0, 2);
+			result = UnityEngine.Random.Range (0, 3);
 		} else if (bHasHMissileBooster == false) {
+			result = UnityEngine.Random.Range (0, 2);
+		} else if (bIsHmbxterAvaliable == false) {
 			// Range(0, 1) always returns 0, which is the hammer.
 			result = UnityEngine.Random.Range (0, 1);
-		} else if (bIsHmbxterAvaliable == false) {
-			result = -1;
 		} else {
-			// This branch is reached only when the hammer is still locked. It picks from all five
-			// slots, 0 to 4.
-			result = UnityEngine.Random.Range (0, 5);
+			// This branch is reached only when the hammer is still locked, so no booster is
+			// offered.
+			result = -1;
 		}
 		return result;
 	}

@@ -333,6 +333,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
             {
                 if (i > 0)
                     missionAttainment += ",";
+                missionAttainment += string.Format("{0}:{1}", currentLevel.numToGet[i], GM.blockMatchCounts[i]);
             }
         }
         else if (GM.CurrentLevel.isCollectSinkerGame)
@@ -445,8 +446,10 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
             // For example, with targets totalling 20 and 5 reached, that is 25%, so the quality is
             // -(101 - 25) = -76. Progress comes only from the mission list, not from moves.
-            quality = (101 - ((float)attainment / (float)totalArray) * 100) * -1;
-            V4 = string.Format("{0}", ((float)attainment / (float)totalArray) * 100);
+            // With no listed goal, the target total is 0 and the progress counts as 0%.
+            float percent = totalArray > 0 ? ((float)attainment / (float)totalArray) * 100 : 0f;
+            quality = (101 - percent) * -1;
+            V4 = string.Format("{0}", percent);
             Debug.Log("UseMove_Falied:" + attainment + "allowedMoves :" + totalArray);
         }
 
@@ -970,6 +973,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         currentLevel = level;
         // ReadyGame runs on every reset, so each replay gets a new seed and a freshly reset board.
         ReadyGame(currentLevel);
+        currentTheme = DataContainer<Data.Root>.Data.currentTheme;
 
         if (isReadyPopup)
         {

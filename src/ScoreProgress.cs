@@ -74,10 +74,10 @@ public class ScoreProgress : MonoBehaviour
     void OnChangeScore(long score)
     {
         // The fraction of the top threshold reached, for example 500 of 1000 gives 0.5; past the
-        // top it goes above 1.
+        // top it stays at 1, a full bar.
         float progressMaskScale = (float)(score) / (float)(JMFUtils.GM.CurrentLevel.scoreToReach[2]);
         // HOTween에서는 역순으로 진행해야된다..(HOTween)
-        progressMaskScale = 1 - progressMaskScale;
+        progressMaskScale = 1 - Mathf.Min(progressMaskScale, 1f);
         // Kills the running bar tween so quick score changes do not fight over localScale.
         HOTween.Kill(this.progressMask.transform);
         float duringTime = 1f;

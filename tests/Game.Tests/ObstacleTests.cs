@@ -153,6 +153,12 @@ public class ObstacleTests
 		MatchRow(run, 0, 0);
 		Assert.Equal(GM.FillableHoneyCount, GM.HoneyCount);
 		Assert.True(Won);
+
+		// With no honey at the start, the goal still shows "0/fillable".
+		new GameRun("Play 30", before: () => Data.DataContainer<Data.Root>.Data.GetLevelFromIndex(29).spreader[76] = -1);
+		tk2dTextMesh count = GM.playOverlayHandler.multiMission.multiTargets[0].transform.Find("Count").GetComponent<tk2dTextMesh>();
+		Assert.True(count.gameObject.activeSelf);
+		Assert.Equal("0/" + GM.FillableHoneyCount, count.text);
 	}
 
 	[Fact]

@@ -127,6 +127,16 @@ public class PlayTests
 		Assert.Contains("popups: -", screen);
 		Assert.Contains("level: 4  state: PLAY  score: 0  moves: 20", screen);
 
+		// The fail popup lists the goals in the ready popup's order: the pudding before the cage.
+		run.Restart("Play 32", () => {
+			Data.Level level = Root.GetLevelFromIndex(31);
+			level.allowedMoves = 1;
+			level.isClearCageGame = true;
+		});
+		run.Do(GameRun.AnySwipe(), "click OnClickQuit");
+		tk2dSprite[] icons = UnityEngine.Object.FindObjectOfType<FailPopupHandler>().missionItem.missionIcons;
+		Assert.Equal(new[] { "mission_chestunut", "mission_cage" }, icons.Take(2).Select(i => i.spriteName));
+
 		run.Restart("Play 3");
 		Assert.Contains("time: 60", run.Do("show"));
 		Assert.Contains("time: 30", run.Do("wait 30", "show"));
