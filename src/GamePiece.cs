@@ -241,15 +241,7 @@ public class GamePiece
 		// it.
 		SetPieceType( _pd );
 
-		// A piece with durability left is built with its own colour index too.
-		if ( durability > 0 )
-		{
-			ChangePiece( _colorIndex, durability, _fallBackTime );
-		}
-		else
-		{
-			ChangePiece( _colorIndex, durability, _fallBackTime );
-		}
+		ChangePiece( _colorIndex, durability, _fallBackTime );
 	}
 
 	public int Destroy( bool isByMatch, bool performPower, bool force, bool isShowEffect, Action onComplete = null )
@@ -298,6 +290,8 @@ public class GamePiece
 		// The colour is captured before PD and GO are cleared, so the delayed score and mission
 		// callbacks still see the old colour.
 		var _colorIndex = ColorIndex;
+		// The fall-back time is read from GO, so it is taken before GO is cleared too.
+		var _fallBackTime = FallBackTime;
 
 		// Clearing PD and GO first makes the piece look empty to the board while its effect plays.
 		// The old object and definition live on only in the locals _piece and _pd.
@@ -309,7 +303,7 @@ public class GamePiece
 		// never runs.
 		if ( delay > 0 )
 		{
-			Invalidate( _piece, _pd );
+			Invalidate( _piece, _pd, _fallBackTime );
 
 			var s = DOTween.Sequence();
 			s.AppendInterval( delay );
@@ -338,7 +332,7 @@ public class GamePiece
 				GM.IncreaseScore( score, Owner.PT, _colorIndex );
 			}
 
-			Invalidate( _piece, _pd );
+			Invalidate( _piece, _pd, _fallBackTime );
 
 			if ( onComplete != null )
 				onComplete();
@@ -625,10 +619,8 @@ public class GamePiece
 	/// <summary>
 	/// Returns the old object, then rebuilds the piece only if it still has durability left.
 	/// </summary>
-	private void Invalidate(GameObject _piece, PieceDefinition _pd)
+	private void Invalidate(GameObject _piece, PieceDefinition _pd, int _fallBackTime)
 	{
-		// GO is already cleared, so a time bomb's fall-back time is read from the old object.
-		int _fallBackTime = _pd is TimeBombPiece ? _piece.GetComponent<Block>().MoveBombFallBackTime : 0;
 		RemovePiece( _piece );
 
 		if ( Durability > 0 )
